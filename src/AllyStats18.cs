@@ -76,8 +76,8 @@ public class AllyStats18 : MonoBehaviour {
 	/// </summary>
 	public void ElementChange()
 	{
-		// With the -11 offset, an AllySelection2 of 29 selects this companion (18).
-		if (PlayerState.Instance.AllySelection2-11 == ThisBuddyNumber) {
+		// With the +1 offset, an AllySelection2 of 17 selects this companion (18).
+		if (PlayerState.Instance.AllySelection2+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy1Ele) {
 			case 1:
 				Element = elements.AIR;
@@ -93,7 +93,7 @@ public class AllyStats18 : MonoBehaviour {
 				break;
 			}
 		}
-		if (PlayerState.Instance.AllySelection3-11 == ThisBuddyNumber) {
+		if (PlayerState.Instance.AllySelection3+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy2Ele) {
 			case 1:
 				Element = elements.AIR;

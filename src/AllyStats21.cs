@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Companion stats keyed to selection value 32 (32 - 11 = 21). Level follows the lead character,
+/// Companion stats keyed to selection value 20 (20 + 1 = 21). Level follows the lead character,
 /// and each stat is scaled by this companion's own factors.
 /// </summary>
 public class AllyStats21 : MonoBehaviour
@@ -69,7 +69,7 @@ public class AllyStats21 : MonoBehaviour
 	/// to 4 leaves Element unchanged.
 	/// </summary>
 	public void ElementChange() {
-		if (PlayerState.Instance.AllySelection2-11 == ThisBuddyNumber) {
+		if (PlayerState.Instance.AllySelection2+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy1Ele) {
 			case 1:
 				Element = AllyStats21.elements.AIR;
@@ -85,7 +85,7 @@ public class AllyStats21 : MonoBehaviour
 				break;
 			}
 		}
-		if (PlayerState.Instance.AllySelection3-11 == ThisBuddyNumber) {
+		if (PlayerState.Instance.AllySelection3+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy2Ele) {
 			case 1:
 				Element = AllyStats21.elements.AIR;

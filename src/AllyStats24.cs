@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Companion stats keyed to selection value 35 (35 - 11 = 24). Level follows the lead character,
+/// Companion stats keyed to selection value 23 (23 + 1 = 24). Level follows the lead character,
 /// and each stat is scaled by this companion's own factors.
 /// </summary>
 public class AllyStats24 : MonoBehaviour
@@ -69,7 +69,7 @@ public class AllyStats24 : MonoBehaviour
 	/// to 4 leaves Element unchanged.
 	/// </summary>
 	public void ElementChange() {
-		if (PlayerState.Instance.AllySelection2-11 == ThisBuddyNumber) {
+		if (PlayerState.Instance.AllySelection2+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy1Ele) {
 			case 1:
 				Element = AllyStats24.elements.AIR;
@@ -85,7 +85,7 @@ public class AllyStats24 : MonoBehaviour
 				break;
 			}
 		}
-		if (PlayerState.Instance.AllySelection3-11 == ThisBuddyNumber) {
+		if (PlayerState.Instance.AllySelection3+1 == ThisBuddyNumber) {
 			switch (PlayerState.Instance.Buddy2Ele) {
 			case 1:
 				Element = AllyStats24.elements.AIR;

@@ -418,8 +418,7 @@ public class CreateAlly : MonoBehaviour
         foreach (Touch touch in Input.touches)
         {
 
-            RaycastHit hit;
-            Ray pointer = Camera.main.ScreenPointToRay(touch.position);
+            pointer = Camera.main.ScreenPointToRay(touch.position);
 
             if (Physics.Raycast(pointer, out hit, Mathf.Infinity,TileMask))
             {

@@ -322,7 +322,7 @@ public class StageLock : MonoBehaviour
 		
 		
 				LocalSaveStat.Buddy1Ele = PlayerState.Instance.Buddy1Ele;
-				LocalSaveStat.Buddy1Ele = PlayerState.Instance.Buddy2Ele;
+				LocalSaveStat.Buddy2Ele = PlayerState.Instance.Buddy2Ele;
 				LocalSaveStat.AllySelection1 = PlayerState.Instance.AllySelection1;
 				LocalSaveStat.AllySelection2 = PlayerState.Instance.AllySelection2;
 				LocalSaveStat.AllySelection3 = PlayerState.Instance.AllySelection3;
@@ -332,7 +332,7 @@ public class StageLock : MonoBehaviour
 				// This step must stay after those lines.
 				if (MasterScript.Instance.EndlessMode == true) {
 					LocalSaveStat.Buddy1Ele = PlayerState.Instance.Buddy1Ele_Surv;
-					LocalSaveStat.Buddy1Ele = PlayerState.Instance.Buddy2Ele_Surv;
+					LocalSaveStat.Buddy2Ele = PlayerState.Instance.Buddy2Ele_Surv;
 					LocalSaveStat.AllySelection1 = PlayerState.Instance.AllySelection1_Surv;
 					LocalSaveStat.AllySelection2 = PlayerState.Instance.AllySelection2_Surv;
 					LocalSaveStat.AllySelection3 = PlayerState.Instance.AllySelection3_Surv;
@@ -527,7 +527,7 @@ public class StageLock : MonoBehaviour
 			PlayerPrefs.SetInt("Character11", 1);
 			
 			PlayerState.Instance.Buddy1Ele = LocalSaveStat.Buddy1Ele;
-			PlayerState.Instance.Buddy2Ele = LocalSaveStat.Buddy1Ele;
+			PlayerState.Instance.Buddy2Ele = LocalSaveStat.Buddy2Ele;
 			
 			PlayerState.Instance.AllySelection1 = LocalSaveStat.AllySelection1;
 			// AllySelection1 is used directly as the CurrentAllyInst value. Selection numbers and

@@ -75,7 +75,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f, bool engineField)
         {
-            if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (engineField) return !f.IsInitOnly;
             return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }

@@ -71,6 +71,11 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
         /// <summary>The nearest hit; a collider that holds the origin is not hit.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

@@ -233,6 +233,8 @@ namespace UnityEngine
                 return;
             }
             foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) Send((MonoBehaviour)c, "OnDestroy");
             go.destroyed = true;
             foreach (Component c in go.components) { c.destroyed = true; Forget(c); }
             Transform p = go.transform.m_Parent;
