@@ -17,9 +17,15 @@ public class Game
     public Game(string saveFolder)
     {
         PlayerLoop.Reset();
+        // A new player process starts with empty save buffers.
+        StageLock.LocalSaveStat = new SaveStat();
+        StageLock.LocalSaveStat0 = new SaveStat();
+        StageLock.LocalSaveStat1 = new SaveStat();
         Directory.CreateDirectory(saveFolder);
         Application.persistentDataPath = System.IO.Path.GetFullPath(saveFolder) + System.IO.Path.DirectorySeparatorChar;
+        Prefabs.Register();
         PlayerLoop.RegisterScene(0, Menu.Build);
+        PlayerLoop.RegisterScene(1, Battle.Build);
         PlayerLoop.LoadScene(0);
         Frames(1);
     }
@@ -97,7 +103,7 @@ public class Game
         string refused;
         Button b = Control<Button>(name, out refused);
         if (b == null) return refused;
-        b.onClick.Invoke();
+        PlayerLoop.Dispatch(b.onClick.Invoke);
         Frames(1);
         return "clicked " + name;
     }
@@ -107,7 +113,7 @@ public class Game
         string refused;
         Toggle t = Control<Toggle>(name, out refused);
         if (t == null) return refused;
-        t.isOn = !t.isOn;
+        PlayerLoop.Dispatch(() => t.isOn = !t.isOn);
         Frames(1);
         return name + " is " + (t.isOn ? "on" : "off");
     }
@@ -117,7 +123,7 @@ public class Game
         string refused;
         Slider s = Control<Slider>(name, out refused);
         if (s == null) return refused;
-        s.value = value;
+        PlayerLoop.Dispatch(() => s.value = value);
         Frames(1);
         return name + " = " + s.value;
     }
@@ -170,6 +176,7 @@ public class Game
             else if (c is Button) sb.AppendLine("  button " + where + (((Button)c).interactable ? "" : " (not interactable)"));
             else if (c is Toggle) sb.AppendLine("  toggle " + where + ": " + (((Toggle)c).isOn ? "on" : "off"));
             else if (c is Slider) sb.AppendLine("  slider " + where + ": " + ((Slider)c).value);
+            else if (c is Image && ((Image)c).sprite != null && ((Image)c).color.a > 0f) sb.AppendLine("  image " + where + ": " + ((Image)c).sprite.name);
         }
         return sb.ToString().TrimEnd();
     }

@@ -10,7 +10,13 @@ public static class Play
 {
     public static Game New()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        string folder;
+        return New(out folder);
+    }
+
+    public static Game New(out string folder)
+    {
+        folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         return new Game(folder);
     }
 

@@ -54,14 +54,22 @@ namespace UnityEngine
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }
 
+        internal static void Reset()
+        {
+            buttonsUp.Clear();
+            keys.Clear();
+            touches = new Touch[0];
+            mousePosition = Vector3.zero;
+        }
+
         public static void SetButtonUp(string buttonName, bool up) { if (up) buttonsUp.Add(buttonName); else buttonsUp.Remove(buttonName); }
         public static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
     }
 
     public static class Debug
     {
-        /// <summary>Where the player's log goes; the console unless the example says otherwise.</summary>
-        public static TextWriter output = Console.Out;
+        /// <summary>Where the player's log goes: standard error, apart from the example's own output.</summary>
+        public static TextWriter output = Console.Error;
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { output.WriteLine(message); }
         public static void LogWarning(object message) { output.WriteLine("Warning: " + message); }
@@ -74,7 +82,7 @@ namespace UnityEngine
     {
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-player");
         public static void Quit() { PlayerLoop.quit = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
     }
 
     public static class Resources

@@ -37,10 +37,16 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer and scene state, for a fresh player in the same process.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); coroutines.Clear(); colliders.Clear(); timers.Clear(); destroyQueue.Clear();
             posted.Clear(); errors.Clear(); reported.Clear();
             activeScene = pendingScene = -1; quit = false;
             Time.Reset();
+            Input.Reset();
         }
 
         /// <summary>Loads a scene at once, as the player does with the first scene.</summary>
@@ -55,6 +61,9 @@ namespace UnityEngine
             try { return build(); }
             finally { building--; makingAsset = was; }
         }
+
+        /// <summary>Runs a UI event as the event system does: an exception is logged, not thrown.</summary>
+        public static void Dispatch(Action uiEvent) { Guard(uiEvent, "UI event"); }
 
         /// <summary>Runs an action at the start of the next frame (SDK callbacks arrive this way).</summary>
         public static void Post(Action action) { posted.Add(action); }
