@@ -145,6 +145,9 @@ public static class Battle
         Ui.Btn("Continue", winPanel.transform, "Continue", control.WonGame);
         GameObject endlessPanel = Ui.Panel("EndlessWinPanel", c, false);
         Ui.Txt("Title", endlessPanel.transform, "Wave cleared!");
+        score.Highscore = Ui.Txt("Highscore", endlessPanel.transform);
+        score.LastScore = Ui.Txt("LastScore", endlessPanel.transform);
+        score.HighWave = Ui.Txt("HighWave", endlessPanel.transform);
         GameObject extraSurv = Ui.Btn("ExtraRewardSurv", endlessPanel.transform, "Watch a video for 3x the reward", advert.RequestRewardBasedVideo).gameObject;
         Ui.Btn("NextWave", endlessPanel.transform, "Next wave", control.EndlessContinueNextStage);
         Ui.Btn("EndSurvival", endlessPanel.transform, "Back to menu", control.WonGame);

@@ -395,4 +395,83 @@ public class BattleTests
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void SurvivalWavesRiseToABossRoundKeepTheScoreAndQuittingRestoresTheParty()
+    {
+        string folder;
+        Game game = Play.New(out folder);
+        PlayerPrefs.SetInt("1.1111", 1);
+        PlayerPrefs.SetInt("Buddy1", 1);
+        PlayerPrefs.SetInt("Buddy2", 1);
+        AllyStats11.Instance.Exp = 200;
+        PlayerState.Instance.Buddy1Ele = 2;
+        game.Run("click Play");
+        game.Run("click Button1.1111");
+        game.Run("click Confirm");
+        game.Wait(0.1f);
+        UnityEngine.Random.InitState(3);
+        game.Run("click TimeButton");
+        game.Run("click Char2");
+        game.Run("slide SliderAllySelect 1");
+        game.Run("slide SliderEleSelect 3");
+        Assert.Equal(13, PlayerState.Instance.AllySelection2);
+        Assert.Equal(3, PlayerState.Instance.Buddy1Ele);
+
+        new Watch(game, 90f, () => Play.Active("EndlessWinPanel"), () => Defend(game));
+        Assert.True(Play.Active("EndlessWinPanel"));
+        game.Frames(1);
+        int score = MasterScript.Instance.SurvivalScore;
+        Assert.True(score > 0);
+        Assert.Equal(score, MasterScript.Instance.SurvivalHighScore);
+        Assert.Equal("Highest Wave in Survival : \nWave 1", Text("HighWave"));
+        game.Run("click NextWave");
+        Assert.Equal(2, MasterScript.Instance.EndlessLevel);
+        new Watch(game, 90f, () => Play.Active("EndlessWinPanel"), () => Defend(game));
+        Assert.Equal(2, MasterScript.Instance.SurvivalHighWave);
+
+        // Waves 4, 7, 10... are boss rounds, and their enemies come at a higher spawn level.
+        MasterScript.Instance.EndlessLevel = 3;
+        game.Run("click NextWave");
+        Assert.True(StageWin.Instance.IsEndlessBossRound);
+        Assert.Equal(2, MasterScript.Instance.EndlessSpawnLevel);
+        Assert.InRange(EnemySpawn.Instance.EnemyList[0], 13, 18);
+        new Watch(game, 120f, () => Play.Active("EndlessWinPanel"), () => Defend(game));
+        Assert.True(Play.Active("EndlessWinPanel"));
+        Assert.DoesNotContain(All("Ally", true), a => a.name != "Home");
+
+        game.Run("click EndSurvival");
+        game.Run("click SaveYes");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.False(MasterScript.Instance.EndlessMode);
+        Assert.Equal(12, PlayerState.Instance.AllySelection2);
+        Assert.Equal(2, PlayerState.Instance.Buddy1Ele);
+        game.Frames(1);
+        Assert.Equal("Highest Wave in Survival : \nWave 4", Text("Canvas1/HighWave"));
+        new Game(folder);
+        Assert.Equal(4, MasterScript.Instance.SurvivalHighWave);
+    }
+
+    [Fact]
+    public void TheBattlesSmallScriptsMoveTintSpinFaceTheCameraAndPopUp()
+    {
+        Game game = Stage(1);
+        Vector3 rig = Game.Find("CameraRig").transform.position;
+        game.Run("key RightArrow 0.5");
+        Assert.True(Game.Find("CameraRig").transform.position.x > rig.x);
+
+        Assert.Equal(Game.Find("Main Camera").transform.rotation * Vector3.forward,
+            Game.Find("WorldPanel").transform.rotation * Vector3.forward);
+
+        game.Run("touch 12 0");
+        Assert.Contains("colour RGBA(0.000, 1.000, 0.000, 1.000)", game.Show("CubeButton"));
+
+        game.Run("key UpArrow 1");
+        Renderer wheel = Game.Find("Wheel").GetComponent<Renderer>();
+        Assert.True(Game.Find("Wheel").GetComponent<Rigidbody>().angularVelocity.x < 0f);
+        Assert.Equal(0.2f, wheel.sharedMaterial.GetFloat(Shader.PropertyToID("_MotionAmount")), 2);
+
+        var watch = new Watch(game, 2.5f);
+        Assert.Contains("PopupParentE2(Clone)=8888", watch.Seen);
+    }
 }
