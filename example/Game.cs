@@ -164,7 +164,8 @@ public class Game
         GameObject g = Find(name);
         if (g == null) return "nothing named " + name;
         var sb = new StringBuilder();
-        sb.Append(Path(g)).Append(g.activeInHierarchy ? "" : " (inactive)").Append(" at ").Append(g.transform.position);
+        sb.Append(Path(g)).Append(g.activeInHierarchy ? "" : " (inactive)").Append(" at ").Append(g.transform.position)
+            .Append(" rotation ").Append(g.transform.rotation);
         Renderer r = g.GetComponent<Renderer>();
         if (r != null && r.sharedMaterial != null) sb.Append(" colour ").Append(r.sharedMaterial.color);
         sb.AppendLine();
