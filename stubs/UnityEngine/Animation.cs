@@ -42,7 +42,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
         public void SetTrigger(string name) { trigger = name; }
 
         AnimationClip Default

@@ -177,7 +177,6 @@ namespace UnityEngine
             return PlayerLoop.objects.Where(g => g.tag == tag && !g.destroyed && g.activeInHierarchy).ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             bool received = false;
@@ -225,7 +224,6 @@ namespace UnityEngine
                 if (value && this is MonoBehaviour && gameObject.activeInHierarchy) PlayerLoop.Enable((MonoBehaviour)this);
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -248,7 +246,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
         /// <summary>Stops the coroutine running this very enumerator; a new enumerator matches nothing.</summary>
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.coroutines.RemoveAll(c => c.routine == routine); }
-        public void StopAllCoroutines() { PlayerLoop.coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time); }
         public static void print(object message) { Debug.Log(message); }
     }

@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static void Reset() { timeD = 0; deltaTime = 0; timeScale = 1f; }
     }
 
-    public enum KeyCode { None = 0, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+    public enum KeyCode { None = 0, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get; set; } = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
 
         public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
@@ -72,7 +71,6 @@ namespace UnityEngine
         public static TextWriter output = Console.Error;
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { output.WriteLine(message); }
-        public static void LogWarning(object message) { output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { output.WriteLine("Error: " + message); }
         /// <summary>Lines are drawn only in the editor's scene view; a player draws nothing.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
