@@ -6,11 +6,6 @@ using UnityEngine.UI;
 /// <summary>Scene 0, the menu, as the Unity scene file holds it.</summary>
 public static class Menu
 {
-    public static readonly string[] CharacterNames = { "Capricorn", "Aquarius", "Pisces", "Aries", "Taurus", "Gemini",
-        "Cancer", "Leo", "Virgo", "Libra", "Scorpio", "Sagittarius" };
-    public static readonly string[] BuddyNames = { "Rat", "Cow", "Tiger", "Rabbit", "Dragon", "Snake",
-        "Horse", "Goat", "Monkey", "Chicken", "Dog", "Pig" };
-
     public static void Build()
     {
         // Master comes first: its managers start before the menu's scripts read them.
@@ -48,10 +43,10 @@ public static class Menu
             typeof(StageLock), typeof(CheckStageLock), typeof(PlayGamesScript), typeof(AdvertSingleton),
             typeof(Purchaser), typeof(ResetPointTimer), typeof(AllyObjects));
         StageLock locks = master.GetComponent<StageLock>();
-        locks.CharacterNames = CharacterNames;
-        locks.BuddyNames = BuddyNames;
+        locks.CharacterNames = Units.CharacterNames;
+        locks.BuddyNames = Units.ZodiacNames;
         locks.AllyIcons = new Sprite[24];
-        for (int i = 0; i < 24; i++) locks.AllyIcons[i] = new Sprite(i < 12 ? CharacterNames[i] : BuddyNames[i - 12]);
+        for (int i = 0; i < 24; i++) locks.AllyIcons[i] = new Sprite(i < 12 ? Units.CharacterNames[i] : Units.ZodiacNames[i - 12]);
         // The Google path of the reset ad starts the countdown.
         master.GetComponent<AdvertSingleton>().IsGoogleAd = true;
         for (int i = 1; i <= 24; i++) Ui.Obj("Obj" + i, master.transform, System.Type.GetType("AllyStats" + i.ToString("00") + ", Assembly-CSharp"));
@@ -109,7 +104,7 @@ public static class Menu
             Ui.Img("Element", b.transform);
             Ui.Img("Frame", b.transform);
         }
-        chapter.EleIcons = new[] { new Sprite("AIR"), new Sprite("EARTH"), new Sprite("FIRE"), new Sprite("WATER") };
+        chapter.EleIcons = Prefabs.EleIcons;
         chapter.EnemyObj = Resources.Load<EnemySpawn>("Prefabs/GameMaster").EnemyObj;
         chapter.EnemyIcons = new Sprite[chapter.EnemyObj.Length - 1];
         chapter.EnemyInfo = Ui.Panel("EnemyInfo", panel.transform);
@@ -159,7 +154,7 @@ public static class Menu
         for (int i = 1; i <= 24; i++)
         {
             int unit = i;
-            Entry(content, i <= 12 ? "Char" + i : "Buddy" + (i - 12), i <= 12 ? CharacterNames[i - 1] : BuddyNames[i - 13],
+            Entry(content, i <= 12 ? "Char" + i : "Buddy" + (i - 12), i <= 12 ? Units.CharacterNames[i - 1] : Units.ZodiacNames[i - 13],
                 () => scene.CharaScreenSelect(unit));
         }
 
@@ -170,9 +165,9 @@ public static class Menu
         for (int i = 1; i <= 12; i++)
         {
             int unit = i;
-            Entry(mains, "Char" + i, CharacterNames[i - 1], () => PlayerState.Instance.SelectMain(unit));
-            Entry(buddies1, "Buddy" + i, BuddyNames[i - 1], () => PlayerState.Instance.SelectBuddy1(unit));
-            Entry(buddies2, "Buddy" + i, BuddyNames[i - 1], () => PlayerState.Instance.SelectBuddy2(unit));
+            Entry(mains, "Char" + i, Units.CharacterNames[i - 1], () => PlayerState.Instance.SelectMain(unit));
+            Entry(buddies1, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy1(unit));
+            Entry(buddies2, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy2(unit));
         }
         ElementButton elements = selection.AddComponent<ElementButton>();
         elements.ElementB1Btn = new Button[5];
