@@ -116,10 +116,12 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
+        /// <summary>Colliders a query can hit; a query runs no script, so the list is read as it is.</summary>
         static IEnumerable<Collider> Live(int layerMask)
         {
-            return PlayerLoop.colliders.Where(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy
-                && (layerMask & (1 << c.gameObject.layer)) != 0).ToArray();
+            foreach (Collider c in PlayerLoop.colliders)
+                if (c.enabled && !c.destroyed && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0)
+                    yield return c;
         }
 
         static bool Inside(Vector3 p, Vector3 min, Vector3 max)
