@@ -5,6 +5,8 @@ using UnityEngine.UI;
 /// loop should run them: the touch sender before GameMaster, GameMaster before the party buttons.</summary>
 public static class Battle
 {
+    const int CubeLayer = 9;
+
     public static void Build()
     {
         // The camera rig: a top-down camera over the grid (x 0..10, z -2.5..7.5), arrow keys push it.
@@ -20,7 +22,8 @@ public static class Battle
         ground.transform.position = new Vector3(5f, -1.75f, 2.5f);
         ground.AddComponent<BoxCollider>().size = new Vector3(60f, 0.5f, 60f);
 
-        Ui.Obj("TouchInput", null, typeof(TouchInput));
+        // Touches reach the tiles and the cube's layer, through the units that stand on them.
+        Ui.Obj("TouchInput", null, typeof(TouchInput)).GetComponent<TouchInput>().touchInputMask = 1 << Prefabs.TileLayer | 1 << CubeLayer;
         GameObject scene = Ui.Obj("SceneManager", null);
         SceneControl control = scene.AddComponent<SceneControl>();
 
@@ -201,6 +204,7 @@ public static class Battle
         panel.AddComponent<Canvas2Cam>();
         Ui.Txt("Text", panel.transform, "Defend the castle!");
         GameObject cube = Ui.Obj("CubeButton", null, typeof(BoxCollider));
+        cube.layer = CubeLayer;
         cube.transform.position = new Vector3(12f, 0f, 0f);
         Prefabs.Paint(cube, Color.white);
         CubeButton1 tint = cube.AddComponent<CubeButton1>();

@@ -27,7 +27,7 @@ public class Game
         PlayerLoop.RegisterScene(0, Menu.Build);
         PlayerLoop.RegisterScene(1, Battle.Build);
         PlayerLoop.LoadScene(0);
-        Frames(1);
+        Wait(1.5f);
     }
 
     public bool Quit { get { return PlayerLoop.quit; } }
@@ -52,7 +52,7 @@ public class Game
                 case "toggle": return Toggle(string.Join(" ", w.Skip(1)));
                 case "slide": return Slide(string.Join(" ", w.Skip(1).Take(w.Length - 2)), F(w[w.Length - 1]));
                 case "tap": return Tap(F(w[1]), F(w[2]));
-                case "touch": return TouchAt(F(w[1]), F(w[2]));
+                case "touch": return w.Length > 3 ? TouchAt(F(w[1]), F(w[2]), F(w[3]), F(w[4])) : TouchAt(F(w[1]), F(w[2]));
                 case "key": return Key(w[1], F(w[2]));
                 case "wait": Wait(F(w[1])); return "waited " + w[1] + " s";
                 case "show": return Show(string.Join(" ", w.Skip(1)));
@@ -62,7 +62,7 @@ public class Game
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
         {
-            return "usage: click|toggle|show <name or path>, slide <name> <value>, tap|touch <x> <z>, key <key> <seconds>, wait <seconds>, quit";
+            return "usage: click|toggle|show <name or path>, slide <name> <value>, tap <x> <z>, touch <x> <z> [<x2> <z2>], key <key> <seconds>, wait <seconds>, quit";
         }
     }
 
@@ -94,7 +94,8 @@ public class Game
         GameObject g = Find(name);
         T c = g == null ? null : g.GetComponent<T>();
         refused = c == null ? "no " + typeof(T).Name.ToLower() + " named " + name
-            : !Visible(g) ? name + " is not on screen" : !c.interactable ? name + " is not interactable" : null;
+            : !Visible(g) ? name + " is not on screen" : !c.interactable ? name + " is not interactable"
+            : GameObject.Find("Fade") != null ? name + " is behind the fade" : null;
         return refused == null ? c : null;
     }
 
@@ -138,15 +139,20 @@ public class Game
         return "tapped " + x + " " + z;
     }
 
-    string TouchAt(float x, float z)
+    /// <summary>A touch that begins at the first point and, a frame later, ends there or moves to
+    /// the second point, where it ends a frame after that.</summary>
+    string TouchAt(params float[] xz)
     {
-        Vector2 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
-        Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Began } };
-        Frames(1);
-        Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Ended } };
+        for (int i = 0; i < xz.Length; i += 2)
+        {
+            Vector2 p = Camera.main.WorldToScreenPoint(new Vector3(xz[i], 0f, xz[i + 1]));
+            Input.touches = new[] { new Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+            Frames(1);
+            Input.touches = new[] { new Touch { position = p, phase = TouchPhase.Ended } };
+        }
         Frames(1);
         Input.touches = new Touch[0];
-        return "touched " + x + " " + z;
+        return "touched " + string.Join(" ", xz);
     }
 
     string Key(string key, float seconds)

@@ -34,6 +34,10 @@ public static class Menu
         Options(m, scene);
         Characters(m, scene);
         Upgrades(m, scene);
+
+        // The menu fades in over a second and a half; the fade takes the clicks meanwhile. By then
+        // the Master's lock check has filled its lists from this scene, also after a battle.
+        Object.Destroy(Ui.Img("Fade", null, "Fade").gameObject, 1.5f);
     }
 
     /// <summary>The persistent managers; MasterScript keeps the first copy alive across loads.</summary>
@@ -149,25 +153,33 @@ public static class Menu
         GameObject canvas4 = Ui.Panel("Canvas4", m, false);
         Transform c4 = canvas4.transform;
 
-        // The character list: Char1..12 and Buddy1..12; a click shows that unit.
+        // The character list: Char1..12 and Buddy1..12; a click shows that unit. The lock check
+        // shows the characters owned or for sale and lets the buddies owned be picked.
         Transform content = Scroll("Scroll View", c4);
         for (int i = 1; i <= 24; i++)
         {
             int unit = i;
-            Entry(content, i <= 12 ? "Char" + i : "Buddy" + (i - 12), i <= 12 ? Units.CharacterNames[i - 1] : Units.ZodiacNames[i - 13],
+            Button b = Entry(content, i <= 12 ? "Char" + i : "Buddy" + (i - 12), i <= 12 ? Units.CharacterNames[i - 1] : Units.ZodiacNames[i - 13],
                 () => scene.CharaScreenSelect(unit));
+            if (i <= 12) b.gameObject.SetActive(false);
+            else b.interactable = false;
         }
 
         // The party: main character and two buddies with their elements.
         GameObject selection = Ui.Panel("SelectionPanel", c4, false);
         Transform s = selection.transform;
         Transform mains = Scroll("Scroll View1", s), buddies1 = Scroll("Scroll View2", s), buddies2 = Scroll("Scroll View3", s);
+        // Hidden until the lock check shows the units owned.
         for (int i = 1; i <= 12; i++)
         {
             int unit = i;
-            Entry(mains, "Char" + i, Units.CharacterNames[i - 1], () => PlayerState.Instance.SelectMain(unit));
-            Entry(buddies1, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy1(unit));
-            Entry(buddies2, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy2(unit));
+            foreach (Button b in new[] { Entry(mains, "Char" + i, Units.CharacterNames[i - 1], () => PlayerState.Instance.SelectMain(unit)),
+                Entry(buddies1, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy1(unit)),
+                Entry(buddies2, "Buddy" + i, Units.ZodiacNames[i - 1], () => PlayerState.Instance.SelectBuddy2(unit)) })
+            {
+                b.interactable = false;
+                b.gameObject.SetActive(false);
+            }
         }
         ElementButton elements = selection.AddComponent<ElementButton>();
         elements.ElementB1Btn = new Button[5];

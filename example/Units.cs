@@ -9,18 +9,31 @@ public static class Units
         "Cancer", "Leo", "Virgo", "Libra", "Scorpio", "Sagittarius" };
     public static readonly string[] ZodiacNames = { "Rat", "Cow", "Tiger", "Rabbit", "Dragon", "Snake",
         "Horse", "Goat", "Monkey", "Chicken", "Dog", "Pig" };
-    /// <summary>The boss stages (1111 is survival) and the boss each ends with.</summary>
+    /// <summary>The boss stages (1111 is survival) and the boss each ends with, the one its intro
+    /// names: rat, (survival), dog, goat, chicken, cow, monkey, horse.</summary>
     public static readonly int[] BossStages = { 1001, 1111, 1501, 2001, 2501, 3001, 3501, 4001 };
-    static readonly int[] BossOfStage = { 16, 13, 14, 15, 13, 17, 18, 16 };
+    static readonly int[] BossOfStage = { 16, 13, 17, 18, 13, 14, 15, 19 };
+    /// <summary>The animals each stage sends, the ones its intro names (any where it names none).
+    /// Stage 5 sends down one lane the tricky fighters (pushing cow, stunning monkey, confusing
+    /// rabbit, poisoning snake, burning dog), then the armoured pig and an air dragon.</summary>
+    static readonly int[][] StageAnimals = {
+        new[] { 1, 1, 1, 1 }, new[] { 1 }, new[] { 1, 1, 11 }, new[] { 1 }, new[] { 2, 9, 4, 6, 11, 12, 5 }, new[] { 11 },
+        new[] { 1, 11 }, new[] { 11, 10 }, new[] { 11, 10 }, new[] { 1 }, new[] { 1, 10 }, new[] { 11, 8 },
+        new[] { 11, 8 }, new[] { 1, 10 }, new[] { 1, 11, 8 }, new[] { 8 }, new[] { 8 }, new[] { 1, 8, 10 },
+        new[] { 8, 11 }, new[] { 11, 8 }, new[] { 3, 4 }, new[] { 2 }, new[] { 2 }, new[] { 2, 11 },
+        new[] { 2, 8 }, new[] { 9 }, new[] { 9, 2 }, new[] { 7, 8, 2 }, new[] { 7, 8, 2 }, new[] { 7, 8, 9 },
+        new[] { 6 }, new[] { 6 }, new[] { 3 }, new[] { 3 }, new[] { 12 }, new[] { 3, 12 },
+        new[] { 2, 12, 8, 7, 10 }, new[] { 4 }, new[] { 3 }, Enumerable.Range(1, 12).ToArray(), new[] { 5 }, new[] { 3, 5 } };
 
     public static void Build()
     {
-        Prefabs.Enemies = new GameObject[19];
+        Prefabs.Enemies = new GameObject[20];
         Prefabs.Enemies[0] = Enemy(0, "Slime", e => { });
         for (int id = 1; id <= 12; id++) Prefabs.Enemies[id] = Enemy(id, ZodiacNames[id - 1], Zodiac(id));
-        string[] bosses = { "BossRooster", "BossBull", "BossMonkey", "BossDragon", "BossTiger", "BossSnake" };
-        int[] minions = { 10, 2, 9, 5, 3, 6 };
-        for (int id = 13; id <= 18; id++)
+        // Survival's boss rounds draw from 13..18.
+        string[] bosses = { "BossChicken", "BossCow", "BossMonkey", "BossRat", "BossDog", "BossGoat", "BossHorse" };
+        int[] minions = { 10, 2, 9, 1, 11, 8, 7 };
+        for (int id = 13; id <= 19; id++)
         {
             int b = id - 13;
             Prefabs.Enemies[id] = Enemy(id, bosses[b], e =>
@@ -185,24 +198,19 @@ public static class Units
     {
         for (int n = 1; n <= 42; n++)
         {
-            int a = 1 + (n - 1) % 12, b = 1 + n % 12, count = 3 + n / 15;
-            int[] ids = Enumerable.Range(0, count).Select(i => i % 3 == 2 ? b : a).ToArray();
-            int[] rows = ids.Select((x, i) => 1 + (3 * i + n) % 10).ToArray();
-            // Stage 1 (the tutorial) sends rats down one lane; stage 2 brings the tricky fighters
-            // down that lane: pushing cow, stunning monkey, confusing rabbit, poisoning snake and
-            // burning dog.
-            if (n == 1) ids = new[] { 1, 1, 1, 1 };
-            if (n == 2) ids = new[] { 2, 9, 4, 6, 11 };
-            // Stage 4 shows element and defence: a water rabbit, the armoured pig, an air dragon.
-            if (n == 4) ids = new[] { 4, 12, 5 };
-            if (n <= 2 || n == 4) rows = ids.Select(x => 5).ToArray();
+            int[] animals = StageAnimals[n - 1];
+            int[] ids = Enumerable.Range(0, Math.Max(3 + n / 15, animals.Length)).Select(i => animals[i % animals.Length]).ToArray();
+            // Stage 1 (the tutorial) and stage 5 come down one lane.
+            int[] rows = ids.Select((x, i) => n == 1 || n == 5 ? 5 : 1 + (3 * i + n) % 10).ToArray();
             Stage(s, n, ids, 1 + (n - 1) / 6, rows, new[] { n == 1 ? 4f : 6f });
         }
         for (int i = 0; i < BossStages.Length; i++)
         {
             int boss = BossOfStage[i];
             int[] ids = { Prefabs.Enemies[boss].GetComponent<EnemyStats>().Spawn.GetComponent<EnemyStats>().EnemyZodiacNumber, boss };
-            Stage(s, BossStages[i], ids, 1 + (BossStages[i] / 100 - 1) / 6, new[] { 4, 5 }, new float[0]);
+            // The boss dog comes alone.
+            if (BossStages[i] == 1501) ids = new[] { boss };
+            Stage(s, BossStages[i], ids, 1 + (BossStages[i] / 100 - 1) / 6, ids.Select((x, j) => 4 + j).ToArray(), new float[0]);
         }
         // The plain lists EnemySpawn reads before it looks the stage up.
         s.EnemyList = s.ST1EnemyList;

@@ -22,7 +22,7 @@ public class CheckButton : MonoBehaviour
 
         ButtonAddListener();
 
-        updateCount = 0;    //for character scene
+        updateCount = currentScene == 0 ? 1 : 0;    //for character scene
         updateCountInGame = 0; //for in game scene (with coin)
     }
 
@@ -56,9 +56,8 @@ public class CheckButton : MonoBehaviour
     }
 
     /// <summary>
-    /// AddListener adds to the existing listeners and removes none. Each call adds another handler
-    /// to the same button, so one click can fire the upgrade several times. The child names must
-    /// match the scene exactly.
+    /// AddListener adds to the existing listeners and removes none, so it runs once for the buttons
+    /// of each scene. The child names must match the scene exactly.
     /// </summary>
     void ButtonAddListener()
     {

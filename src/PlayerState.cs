@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The party, the stat curves shared by allies, buddies, Home and enemies, and a copy of the unit
@@ -30,8 +31,11 @@ public class PlayerState : MonoBehaviour {
 	// 1..12 are characters, 13..24 buddies, 0 none yet.
 	public int currentCharaScreenSelection;
 
-	// The shown unit.
-	public int Lvl;
+	// The shown unit. In battle Lvl is the lead's level, which all three party slots show.
+	public int Lvl {
+		get { return SceneManager.GetActiveScene ().buildIndex == 0 ? shownLvl : Level (Get (Unit (AllySelection1 + 1), "Exp")); }
+	}
+	int shownLvl;
 	public float Exp;
 	public float MaxHp;
 	public float Atk;
@@ -268,7 +272,7 @@ public class PlayerState : MonoBehaviour {
 		if (n == 0)
 			return;
 		Component unit = Unit (n);
-		Lvl = (int)Get (unit, "Level");
+		shownLvl = (int)Get (unit, "Level");
 		aHealth = Get (unit, "aHealth");
 		aAtk = Get (unit, "aAtk");
 		aSpd = Get (unit, "aSpd");
@@ -287,7 +291,7 @@ public class PlayerState : MonoBehaviour {
 			SNdex = (int)Get (unit, "SNdex");
 			SNdef = (int)Get (unit, "SNdef");
 			curUsedPts = (int)Get (unit, "UsedPts");
-			curAvlbPts = AvlbPts (Lvl);
+			curAvlbPts = AvlbPts (shownLvl);
 		} else {
 			Exp = 0;
 			SNh = SNatk = SNspd = SNdex = SNdef = 0;

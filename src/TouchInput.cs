@@ -2,11 +2,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sends OnTouchDown, OnTouchStay and OnTouchUp to whatever each touch hits, and OnTouchExit to an
-/// object a touch has left. It must update before CreateAlly, which reads on the same frame the
-/// flag that OnTouchUp sets.
+/// Sends OnTouchDown, OnTouchStay and OnTouchUp to whatever each touch hits on touchInputMask, and
+/// OnTouchExit to an object a touch has left. It must update before CreateAlly, which reads on the
+/// same frame the flags that OnTouchUp and OnTouchExit set.
 /// </summary>
 public class TouchInput : MonoBehaviour {
+
+	// The layers of the objects that take touches, so a unit standing on a tile lets the touch
+	// through to the tile.
+	public LayerMask touchInputMask;
 
 	// What the touches that go on were over last frame.
 	List<GameObject> touched = new List<GameObject> ();
@@ -16,7 +20,7 @@ public class TouchInput : MonoBehaviour {
 		List<GameObject> held = new List<GameObject> ();
 		foreach (Touch touch in Input.touches) {
 			RaycastHit hit;
-			if (!Physics.Raycast (Camera.main.ScreenPointToRay (touch.position), out hit))
+			if (!Physics.Raycast (Camera.main.ScreenPointToRay (touch.position), out hit, Mathf.Infinity, touchInputMask))
 				continue;
 			GameObject recipient = hit.transform.gameObject;
 			hitNow.Add (recipient);
@@ -24,9 +28,7 @@ public class TouchInput : MonoBehaviour {
 				held.Add (recipient);
 
 			// Sent upwards: the tiles sit under GameMaster (TilesMaster is its child), so CreateAlly
-			// hears a touch on any tile, and CubeButton1 hears its own cube. OnTouchExit below goes
-			// to the object left only, so sliding from tile to tile keeps aiming instead of
-			// placing, and a slide off the grid with a release places nothing.
+			// hears a touch on any tile, and CubeButton1 hears its own cube.
 			switch (touch.phase) {
 			case TouchPhase.Began:
 				recipient.SendMessageUpwards ("OnTouchDown", SendMessageOptions.DontRequireReceiver);
@@ -43,7 +45,7 @@ public class TouchInput : MonoBehaviour {
 
 		foreach (GameObject old in touched)
 			if (old != null && !hitNow.Contains (old))
-				old.SendMessage ("OnTouchExit", SendMessageOptions.DontRequireReceiver);
+				old.SendMessageUpwards ("OnTouchExit", SendMessageOptions.DontRequireReceiver);
 		touched = held;
 	}
 }

@@ -71,6 +71,11 @@ public class Upgrades : MonoBehaviour {
 		for (int i = 1; i <= 12; i++) {
 			if (PlayerPrefs.GetInt ("Buddy" + i) == 1) {
 				unlockbuddystagebtn = true;
+				// Once a buddy is owned, a party slot that holds one not owned takes it.
+				if (PlayerPrefs.GetInt ("Buddy" + (PlayerState.Instance.AllySelection2 - 11)) != 1)
+					PlayerState.Instance.AllySelection2 = i + 11;
+				if (PlayerPrefs.GetInt ("Buddy" + (PlayerState.Instance.AllySelection3 - 11)) != 1)
+					PlayerState.Instance.AllySelection3 = i + 11;
 			} else if (SceneManager.GetActiveScene ().buildIndex == 1 && BCount (i, "") >= BCount (i, "goal")) {
 				// Enough of these enemies fell in battle: they join as a buddy at once.
 				StageLock.Instance.UnlockBuddy (i);

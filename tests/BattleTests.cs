@@ -86,11 +86,20 @@ public class BattleTests
     [Fact]
     public void StageOneFromTheMenuShowsTheFieldThePartyStarlightAndRunsTheTutorial()
     {
-        Game game = Stage(1, tutorial: true);
+        // The lead has come up two levels, and the character screen last showed another character.
+        Game game = Play.New();
+        AllyStats11.Instance.Exp = 20;
+        PlayerPrefs.SetInt("Character1", 1);
+        game.Wait(1.1f);
+        game.Run("click Characters");
+        game.Run("click Char1");
+        game.Run("click Back");
+        Stage(1, game, tutorial: true);
         Assert.Equal(100, Game.Find("TilesMaster").GetComponentsInChildren<Taken>().Length);
         string hud = game.Show("Canvas");
         Assert.Contains("image PartyPanel/Char1/Icon: Scorpio", hud);
         Assert.Contains("text PartyPanel/Char1/Cost: 2", hud);
+        Assert.Contains("text PartyPanel/Char1/Level: 3", hud);
         Assert.Contains("button PartyPanel/Char2 (not interactable)", hud);
         Assert.Contains("text StarlightBarBG/Starlight: 2", hud);
         Assert.Contains("Starlight is required to summon", Text("Speech2/Text"));
@@ -145,18 +154,18 @@ public class BattleTests
     [Fact]
     public void WavesComeOnTheirTimersAndObstaclesGoWhenTheirClocksRunOut()
     {
-        // Stage 3: tiger, tiger, rabbit at 3, 7 and 11 s; the wave again 6 s after its last one;
-        // a cone every 10 s, each lasting 15 s.
+        // Stage 3: rat, rat, dog at 3, 7 and 11 s; the wave again 6 s after its last one; a cone
+        // every 10 s, each lasting 15 s.
         Game game = Stage(3);
         game.Run("click TimeButton");
         Assert.Equal(3, Game.Find("SpawnTimers").transform.childCount);
         game.Wait(0.5f);
-        Assert.Equal(0, Count("Tiger(Clone)"));
+        Assert.Equal(0, Count("Rat(Clone)"));
         game.Wait(0.5f);
-        Assert.Equal(1, Count("Tiger(Clone)"));
+        Assert.Equal(1, Count("Rat(Clone)"));
         game.Wait(2.2f);
-        Assert.Equal(2, Count("Tiger(Clone)"));
-        Assert.Equal(1, Count("Rabbit(Clone)"));
+        Assert.Equal(2, Count("Rat(Clone)"));
+        Assert.Equal(1, Count("Dog(Clone)"));
         Assert.Equal(0, Game.Find("SpawnTimers").transform.childCount);
         GameObject cone = Game.Find("Cone(Clone)");
         Assert.Equal("Cone", cone.tag);
@@ -165,7 +174,7 @@ public class BattleTests
         game.Wait(1.5f);
         Assert.Equal(3, Game.Find("SpawnTimers").transform.childCount);
         game.Wait(2.1f);
-        Assert.Equal(4, Count("Tiger(Clone)"));
+        Assert.Equal(4, Count("Rat(Clone)"));
         Assert.True(cone == null);
         Assert.Equal(1, Count("Cone(Clone)"));
         Assert.Equal(1, Count("ConeTimer(Clone)"));
@@ -220,9 +229,9 @@ public class BattleTests
     [Fact]
     public void StageTwoFightersPushStunConfusePoisonAndBurnAndEachEffectEnds()
     {
-        // Stage 2 sends a cow, a monkey, a rabbit, a snake and a dog down one lane, twice. One archer
+        // Stage 5 sends a cow, a monkey, a rabbit, a snake and a dog down one lane, twice. One archer
         // holds the lane, and another comes whenever it falls.
-        Game game = Stage(2);
+        Game game = Stage(5);
         UnityEngine.Random.InitState(2);
         game.Run("click TimeButton");
         var watch = new Watch(game, 20f, () => Game.Find("Speech").activeInHierarchy,
@@ -238,13 +247,13 @@ public class BattleTests
     [Fact]
     public void DamageFollowsElementDefenceAndCrits()
     {
-        // Stage 4 sends a rabbit, an armoured pig (both water) and a dragon (air) down one lane at
+        // Stage 5 sends a rabbit, an armoured pig (both water) and a dragon (air) down one lane at
         // the lead, an air archer with attack 5: 5 x 1.5 = 7.5 on the rabbit (air beats water),
         // 7.5 x 0.7 = 5.25 on the pig (Def 100), 5 on the dragon, and now and then a critical hit.
-        Game game = Stage(4);
+        Game game = Stage(5);
         // Seeded, so the fight goes the same way each time; this seed brings a critical hit (about
         // every other seed does at the archer's 1.2% crit chance).
-        UnityEngine.Random.InitState(2);
+        UnityEngine.Random.InitState(1);
         game.Run("click TimeButton");
         var watch = new Watch(game, 20f, () => Game.Find("Speech").activeInHierarchy,
             () => { if (Count("Scorpio(Clone)") < 2) Summon(game, "Char1", "3.5 2"); });
@@ -278,7 +287,11 @@ public class BattleTests
     [Fact]
     public void PauseResumeSpeedTheUpgradeShopAndQuitToTheMenu()
     {
-        Game game = Stage(1);
+        // A returning player, whose save the menu must not load again when the battle ends.
+        Game game = Play.New();
+        AllyStats11.Instance.Exp = 1;
+        game.Run("click Save");
+        Stage(1, game);
         game.Run("click TimeButton");
         Assert.Equal("Speed: x4", Text("SpeedText"));
         Assert.Equal(4f, Time.timeScale);
@@ -318,6 +331,8 @@ public class BattleTests
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.True(Play.Active("Canvas1"));
         Assert.Equal(1f, Time.timeScale);
+        game.Wait(1.5f);
+        Assert.Equal(900, Upgrades.Instance.Money);
     }
 
     [Fact]
@@ -349,6 +364,8 @@ public class BattleTests
         Assert.True(Play.Active("WinSavePanel"));
         game.Run("click SaveYes");
         Assert.True(File.Exists(Path.Combine(folder, "SaveProgress.dat")));
+        Assert.Equal("Play is behind the fade", game.Run("click Play"));
+        game.Wait(1.5f);
         game.Run("click Play");
         Assert.True(Game.Find("Button1.2").GetComponent<Button>().interactable);
         Assert.False(Game.Find("Button1.3").GetComponent<Button>().interactable);
@@ -367,13 +384,14 @@ public class BattleTests
         Summon(game, "Char1", "2.5 1", "2.5 2");
         game.Run("click TimeButton");
         var watch = new Watch(game, 30f, () => Game.Find("Speech").activeInHierarchy, () => Defend(game));
-        Assert.Contains("BossDragon(Clone)", watch.Seen);
+        Assert.Contains("BossRat(Clone)", watch.Seen);
         Assert.True(Play.Active("WinPanel"));
         Assert.Equal(1, PlayerPrefs.GetInt("1.11"));
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterPurchaseEnable12"));
         game.Run("click NextLine");
         game.Run("click Continue");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        game.Wait(1.5f);
         game.Run("click Play");
         Assert.True(Game.Find("Button1.11").GetComponent<Button>().interactable);
     }
@@ -465,6 +483,15 @@ public class BattleTests
 
         game.Run("touch 12 0");
         Assert.Contains("colour RGBA(0.000, 1.000, 0.000, 1.000)", game.Show("CubeButton"));
+        game.Run("touch 12 0 15 0");
+        Assert.Contains("colour RGBA(1.000, 1.000, 0.000, 1.000)", game.Show("CubeButton"));
+        // Slid onto the cube, the touch stays a frame there before it ends.
+        var tints = new List<string>();
+        Action record = null;
+        record = () => { tints.Add(game.Show("CubeButton")); if (tints.Count < 3) PlayerLoop.Post(record); };
+        PlayerLoop.Post(record);
+        game.Run("touch 15 0 12 0");
+        Assert.Contains("colour RGBA(0.000, 0.000, 1.000, 1.000)", tints[2]);
 
         game.Run("key UpArrow 1");
         Renderer wheel = Game.Find("Wheel").GetComponent<Renderer>();

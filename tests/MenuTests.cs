@@ -130,18 +130,22 @@ public class MenuTests
     [Fact]
     public void PartyTakesUnlockedUnitsOnlyAndBuddyElements()
     {
-        Game game = Play.New();
+        // A second start: the lock keys exist, so only the scene keeps locked units hidden.
+        string folder;
+        Play.New(out folder);
+        Game game = new Game(folder);
+        // Buddies owned, but not the Rat that the slots start with.
         PlayerPrefs.SetInt("Character3", 1);
-        PlayerPrefs.SetInt("Buddy1", 1);
         PlayerPrefs.SetInt("Buddy2", 1);
-        game.Run("click Characters");
+        PlayerPrefs.SetInt("Buddy4", 1);
         game.Wait(1.1f);
+        game.Run("click Characters");
         game.Run("click Party");
         Assert.Equal("Scroll View1/Viewport/Content/Char1 is not on screen", game.Run("click Scroll View1/Viewport/Content/Char1"));
         game.Run("click Scroll View1/Viewport/Content/Char3");
         Assert.Equal(2, PlayerState.Instance.AllySelection1);
-        game.Run("click Scroll View3/Viewport/Content/Buddy2");
-        Assert.Equal(13, PlayerState.Instance.AllySelection3);
+        game.Run("click Scroll View3/Viewport/Content/Buddy4");
+        Assert.Equal(15, PlayerState.Instance.AllySelection3);
         Assert.Equal("Scroll View2/Viewport/Content/Buddy5 is not on screen", game.Run("click Scroll View2/Viewport/Content/Buddy5"));
         game.Run("click Buddy1Fire");
         game.Run("click Buddy2Water");
@@ -149,6 +153,8 @@ public class MenuTests
         Assert.Equal(4, PlayerState.Instance.Buddy2Ele);
         game.Run("click Buddy1Random");
         Assert.InRange(PlayerState.Instance.Buddy1Ele, 1, 4);
+        Assert.Equal(13, PlayerState.Instance.AllySelection2);
+        Assert.Empty(PlayerLoop.errors);
     }
 
     [Fact]
@@ -174,14 +180,17 @@ public class MenuTests
     public void UpgradesArePaidRaiseTheirRankAndAreRefusedWhenShort()
     {
         Game game = Play.New();
-        Upgrades.Instance.Money = 150;
+        Upgrades.Instance.Money = 300;
         Upgrades.Instance.Stardust = 5;
         game.Run("click Upgrades");
         game.Run("click CH+");
         Assert.Equal(1, Upgrades.Instance.CoinHpSN);
         Assert.Equal(50, Upgrades.Instance.CoinHp);
-        Assert.Equal(50, Upgrades.Instance.Money);
+        Assert.Equal(200, Upgrades.Instance.Money);
         Assert.Equal("Rank 1: +50, next 200", Text("CHtxt"));
+        game.Run("click CH+");
+        Assert.Equal(2, Upgrades.Instance.CoinHpSN);
+        Assert.Equal(0, Upgrades.Instance.Money);
         game.Run("click CA+");
         Assert.Equal(0, Upgrades.Instance.CoinAtkSN);
         Assert.Equal("SH+ is not on screen", game.Run("click SH+"));
@@ -214,7 +223,7 @@ public class MenuTests
         game.Run("click DeleteSave");
         game.Run("click Yes");
         Assert.False(PlayerPrefs.HasKey("Character1"));
-        game.Frames(2);
+        game.Wait(1.5f);
         Assert.True(Play.Active("Canvas1"));
         game.Run("click Options");
         game.Run("click Exit");
@@ -318,12 +327,15 @@ public class MenuTests
     [Fact]
     public void MaterialFactoryCachesUntilDisposed()
     {
+        Game game = Play.New();
         Shader.Register("Hidden/Post FX/Bloom");
         var factory = new MaterialFactory();
         Material bloom = factory.Get("Hidden/Post FX/Bloom");
         Assert.Equal("PostFX - Bloom", bloom.name);
         Assert.Same(bloom, factory.Get("Hidden/Post FX/Bloom"));
         factory.Dispose();
+        game.Frames(1);
+        Assert.True(bloom == null);
         Assert.NotSame(bloom, factory.Get("Hidden/Post FX/Bloom"));
         Assert.Throws<System.ArgumentException>(() => factory.Get("Hidden/Missing"));
     }

@@ -106,10 +106,13 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours()
         {
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.activeInHierarchy)
+                if (!go.destroyed && go.activeInHierarchy && !Doomed(go.transform))
                     foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour && !c.destroyed) yield return (MonoBehaviour)c;
+                        if (c is MonoBehaviour && !c.destroyed && !c.destroyPending) yield return (MonoBehaviour)c;
         }
+
+        /// <summary>The object or one above it waits to be destroyed at the end of this frame.</summary>
+        static bool Doomed(Transform t) { return t != null && (t.gameObject.destroyPending || Doomed(t.m_Parent)); }
 
         internal static void Register(GameObject go)
         {
@@ -233,6 +236,8 @@ namespace UnityEngine
         {
             if (obj.destroyed) return;
             var go = obj as GameObject;
+            // An asset (a material, a clip) is only dropped.
+            if (go == null && !(obj is Component)) { obj.destroyed = true; return; }
             if (go == null)
             {
                 var c = (Component)obj;
