@@ -1,5 +1,7 @@
 using UnityEngine;
 using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 
 /// <summary>
 /// Play Games sign-in and the cloud copy of the save. StageLock fills the save and keeps the
@@ -34,8 +36,13 @@ public class PlayGamesScript : MonoBehaviour {
 	public void SaveData () {
 		StageLock.Instance.SaveProgress1 ();
 		StageLock.Instance.Save2Local ();
-		if (PlayGamesPlatform.Instance.localUser.authenticated)
-			PlayGamesPlatform.Instance.SavedGame.Write (SaveName, StageLock.Instance.SaveToBytes (StageLock.LocalSaveStat));
+		if (PlayGamesPlatform.Instance.localUser.authenticated) {
+			byte[] data = StageLock.Instance.SaveToBytes (StageLock.LocalSaveStat);
+			PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution (SaveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus status, ISavedGameMetadata game) => {
+				if (status == SavedGameRequestStatus.Success)
+					PlayGamesPlatform.Instance.SavedGame.CommitUpdate (game, new SavedGameMetadataUpdate.Builder ().Build (), data, (SavedGameRequestStatus written, ISavedGameMetadata saved) => { });
+			});
+		}
 	}
 
 	/// <summary>
@@ -43,18 +50,19 @@ public class PlayGamesScript : MonoBehaviour {
 	/// cloud copy wins.
 	/// </summary>
 	public void LoadData () {
-		byte[] data = null;
-		if (PlayGamesPlatform.Instance.localUser.authenticated)
-			data = PlayGamesPlatform.Instance.SavedGame.Read (SaveName);
-		LoadLengthZero = data == null;
-		if (data != null)
-			StageLock.LocalSaveStat0 = StageLock.Instance.LoadFromBytes<SaveStat> (data);
-
 		StageLock.Instance.LoadProgressLocal ();
 
-		if (data != null) {
-			StageLock.LocalSaveStat = StageLock.LocalSaveStat0;
-			StageLock.Instance.LoadProgress2 ();
-		}
+		if (PlayGamesPlatform.Instance.localUser.authenticated)
+			PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution (SaveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus status, ISavedGameMetadata game) => {
+				if (status == SavedGameRequestStatus.Success)
+					PlayGamesPlatform.Instance.SavedGame.ReadBinaryData (game, (SavedGameRequestStatus read, byte[] data) => {
+						LoadLengthZero = read == SavedGameRequestStatus.Success && data.Length == 0;
+						if (read == SavedGameRequestStatus.Success && !LoadLengthZero) {
+							StageLock.LocalSaveStat0 = StageLock.Instance.LoadFromBytes<SaveStat> (data);
+							StageLock.LocalSaveStat = StageLock.LocalSaveStat0;
+							StageLock.Instance.LoadProgress2 ();
+						}
+					});
+			});
 	}
 }

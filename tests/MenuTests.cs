@@ -255,6 +255,7 @@ public class MenuTests
         Upgrades.Instance.Money = 0;
         PlayerState.Instance.Buddy2Ele = 1;
         game.Run("click Load");
+        game.Frames(1);
         Assert.Equal(300, Upgrades.Instance.Money);
         Assert.Equal(4, PlayerState.Instance.Buddy2Ele);
     }

@@ -1,6 +1,8 @@
-// Stand-in for Google Play Games: a local player signs in, and saved games are kept as files under persistentDataPath.
+// Stand-in for Google Play Games: a local player signs in, and saved games are kept as files under persistentDataPath, each callback answered on the next frame.
 using System;
 using System.IO;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
 
@@ -22,18 +24,13 @@ namespace GooglePlayGames
 
         private readonly LocalUser user = new LocalUser();
 
-        private PlayGamesPlatform()
-        {
-            SavedGame = new SavedGameClient(user);
-        }
-
         /// <summary>The player on this device; signed out until Authenticate is called.</summary>
         public ILocalUser localUser
         {
             get { return user; }
         }
 
-        public SavedGameClient SavedGame { get; }
+        public ISavedGameClient SavedGame { get; } = new SavedGameClient();
 
         /// <summary>Signs the player out (a test uses it to reach the signed-out paths).</summary>
         public void SignOut()
@@ -41,51 +38,77 @@ namespace GooglePlayGames
             user.SignOut();
         }
     }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum DataSource { ReadCacheOrNetwork }
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SavedGameRequestStatus { Success }
+
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+
+    public interface ISavedGameMetadata
+    {
+        string Filename { get; }
+    }
+
+    public struct SavedGameMetadataUpdate
+    {
+        public struct Builder
+        {
+            public SavedGameMetadataUpdate Build()
+            {
+                return new SavedGameMetadataUpdate();
+            }
+        }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+    }
 
     /// <summary>The player's saved games, each one a file "cloud-NAME.bin" under persistentDataPath.</summary>
-    public class SavedGameClient
+    internal class SavedGameClient : ISavedGameClient
     {
-        private readonly ILocalUser user;
-
-        internal SavedGameClient(ILocalUser user)
+        private class Metadata : ISavedGameMetadata
         {
-            this.user = user;
+            public string Filename { get; set; }
         }
 
-        /// <summary>
-        /// Stores <paramref name="data"/> as the saved game <paramref name="name"/>. Only a signed-in
-        /// player can write; otherwise nothing is written and false is returned.
-        /// </summary>
-        public bool Write(string name, byte[] data)
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            if (!user.authenticated)
+            UnityEngine.PlayerLoop.Post(() => callback(SavedGameRequestStatus.Success, new Metadata { Filename = filename }));
+        }
+
+        /// <summary>A saved game never written reads as empty.</summary>
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+        {
+            string path = PathOf(metadata);
+            UnityEngine.PlayerLoop.Post(() => completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]));
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            string path = PathOf(metadata);
+            UnityEngine.PlayerLoop.Post(() =>
             {
-                global::UnityEngine.Debug.Log("PlayGamesPlatform: not signed in, saved game \"" + name + "\" not written.");
-                return false;
-            }
-            string path = PathOf(name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, data ?? Array.Empty<byte>());
-            return true;
+                File.WriteAllBytes(path, updatedBinaryData);
+                callback(SavedGameRequestStatus.Success, metadata);
+            });
         }
 
-        /// <summary>The saved game <paramref name="name"/>, or null when there is none.</summary>
-        public byte[] Read(string name)
+        private static string PathOf(ISavedGameMetadata metadata)
         {
-            string path = PathOf(name);
-            return File.Exists(path) ? File.ReadAllBytes(path) : null;
-        }
-
-        private static string PathOf(string name)
-        {
-            char[] invalid = Path.GetInvalidFileNameChars();
-            char[] chars = (name ?? "").ToCharArray();
-            for (int i = 0; i < chars.Length; i++)
-            {
-                if (Array.IndexOf(invalid, chars[i]) >= 0)
-                    chars[i] = '_';
-            }
-            return Path.Combine(global::UnityEngine.Application.persistentDataPath, "cloud-" + new string(chars) + ".bin");
+            return Path.Combine(UnityEngine.Application.persistentDataPath, "cloud-" + metadata.Filename + ".bin");
         }
     }
 }
