@@ -53,7 +53,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     public interface ISavedGameMetadata
     {
-        string Filename { get; }
     }
 
     public struct SavedGameMetadataUpdate
@@ -81,7 +80,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         private class Metadata : ISavedGameMetadata
         {
-            public string Filename { get; set; }
+            public string Filename;
         }
 
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
@@ -108,7 +107,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         private static string PathOf(ISavedGameMetadata metadata)
         {
-            return Path.Combine(UnityEngine.Application.persistentDataPath, "cloud-" + metadata.Filename + ".bin");
+            return Path.Combine(UnityEngine.Application.persistentDataPath, "cloud-" + ((Metadata)metadata).Filename + ".bin");
         }
     }
 }
