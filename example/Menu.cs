@@ -24,7 +24,6 @@ public static class Menu
         Ui.Btn("Load", c1, "Load", scene.LoadGame);
         Ui.Btn("RemoveAds", c1, "Remove ads", Purchaser().BuyNonConsumable);
         Ui.Btn("UnlockAll", c1, "Cheat: unlock all stages", () => scene.UnlockAllStages(0));
-        Ui.Btn("InstaStarlight", c1, "Cheat: starlight", scene.InstaStarlight);
         ScoreScript score = canvas1.AddComponent<ScoreScript>();
         score.Highscore = Ui.Txt("Highscore", c1);
         score.LastScore = Ui.Txt("LastScore", c1);

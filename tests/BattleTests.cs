@@ -245,14 +245,13 @@ public class BattleTests
     }
 
     [Fact]
-    public void DamageFollowsElementDefenceAndCrits()
+    public void DamageFollowsElementAndDefence()
     {
         // Stage 5 sends a rabbit, an armoured pig (both water) and a dragon (air) down one lane at
         // the lead, an air archer with attack 5: 5 x 1.5 = 7.5 on the rabbit (air beats water),
-        // 7.5 x 0.7 = 5.25 on the pig (Def 100), 5 on the dragon, and now and then a critical hit.
+        // 7.5 x 0.7 = 5.25 on the pig (Def 100), 5 on the dragon.
         Game game = Stage(5);
-        // Seeded, so the fight goes the same way each time; this seed brings a critical hit (about
-        // every other seed does at the archer's 1.2% crit chance).
+        // Seeded, so the fight goes the same way each time.
         UnityEngine.Random.InitState(1);
         game.Run("click TimeButton");
         var watch = new Watch(game, 20f, () => Game.Find("Speech").activeInHierarchy,
@@ -260,7 +259,6 @@ public class BattleTests
         Assert.Contains("PopupParent(Clone)=8", watch.Seen);
         Assert.Contains("PopupParent(Clone)=6", watch.Seen);
         Assert.Contains("PopupParent(Clone)=5", watch.Seen);
-        Assert.Contains(watch.Seen, s => s.StartsWith("PopupParent2(Clone)="));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.IO;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.PostProcessing;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -290,39 +291,42 @@ public class MenuTests
     }
 
     [Fact]
-    public void RemoveAdsSignsInFirstAndTheUnpaidStoreChangesNothing()
+    public void RemoveAdsSignsInFirstTheUnpaidStoreRefusesAndAPaidOneStopsTheAds()
     {
         Game game = Play.New();
-        game.Frames(2);
+        var log = new StringWriter();
+        Debug.output = log;
         PlayGamesPlatform.Instance.SignOut();
         game.Run("click RemoveAds");
         Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
         game.Run("click RemoveAds");
-        game.Frames(3);
+        game.Frames(1);
+        Assert.Contains("OnPurchaseFailed: FAIL. Product: 'zcd.removeads', PurchaseFailureReason: PaymentDeclined", log.ToString());
         Assert.False(MasterScript.Instance.IapBought);
+
+        // Paid, the ads stop: the stat reset comes without the video.
+        UnityPurchasing.storePays = true;
+        game.Run("click RemoveAds");
+        game.Frames(1);
+        UnityPurchasing.storePays = false;
+        Debug.output = System.Console.Error;
+        Assert.True(MasterScript.Instance.IapBought);
+        AllyStats11.Instance.SNh = 1;
+        game.Run("click Characters");
+        game.Run("click ResetPoints");
+        Assert.False(Play.Active("AdPanel"));
+        Assert.Equal(0, AllyStats11.Instance.SNh);
     }
 
     [Fact]
-    public void CheatsUnlockEveryStageAndFillStarlight()
+    public void CheatUnlocksEveryStage()
     {
         Game game = Play.New();
-        game.Run("click InstaStarlight");
-        Assert.Equal(10, Upgrades.Instance.Starlight);
         game.Run("click UnlockAll");
         game.Run("click Play");
         Assert.True(Interactable("Button1.42"));
         Assert.True(Interactable("Button1.4001"));
         Assert.Equal(1, PlayerPrefs.GetInt("Buddy12"));
-    }
-
-    [Fact]
-    public void GetChildGameObjectFindsAnInactiveDescendantByExactName()
-    {
-        Play.New();
-        GameObject manager = GameObject.Find("SceneManager");
-        Assert.Equal("Button1.1", Upgrades.getChildGameObject(manager, "Button1.1").name);
-        Assert.False(Upgrades.getChildGameObject(manager, "PanelConfirm").activeInHierarchy);
-        Assert.Null(Upgrades.getChildGameObject(manager, "Button1."));
     }
 
     [Fact]

@@ -18,21 +18,15 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>Whether ads can be shown; a test sets it false to reach the "no video" paths.</summary>
-        public static bool available = true;
-
         public static bool IsReady(string placementId)
         {
-            return available;
+            return true;
         }
 
-        /// <summary>
-        /// Plays the ad to its end and reports Finished on the next frame; when ads are not
-        /// available it reports Failed instead.
-        /// </summary>
+        /// <summary>Plays the ad to its end and reports Finished on the next frame.</summary>
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            ShowResult result = available ? ShowResult.Finished : ShowResult.Failed;
+            ShowResult result = ShowResult.Finished;
             Action<ShowResult> callback = showOptions != null ? showOptions.resultCallback : null;
             global::UnityEngine.Debug.Log("Advertisement: showing \"" + placementId + "\" -> " + result);
             if (callback != null)

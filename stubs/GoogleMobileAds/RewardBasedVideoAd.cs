@@ -5,9 +5,6 @@ namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd
     {
-        /// <summary>Whether ads can be loaded; a test sets it false, then every load fails.</summary>
-        public static bool available = true;
-
         private static RewardBasedVideoAd instance;
 
         public static RewardBasedVideoAd Instance
@@ -28,19 +25,18 @@ namespace GoogleMobileAds.Api
         }
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
-#pragma warning disable CS0067 // the video never sends the player out of the app
+#pragma warning disable CS0067 // a load never fails, and the video never sends the player out of the app
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 #pragma warning restore CS0067
 
         /// <summary>
-        /// Loads an ad; on the next frame it is loaded (OnAdLoaded) or, when ads are not
-        /// available, OnAdFailedToLoad is raised. One load runs at a time: asking again while a
-        /// load is under way adds nothing, so handlers that reload on failure do not multiply.
+        /// Loads an ad; on the next frame it is loaded (OnAdLoaded). One load runs at a time: asking
+        /// again while a load is under way adds nothing.
         /// </summary>
         public void LoadAd(AdRequest request, string adUnitId)
         {
@@ -53,21 +49,14 @@ namespace GoogleMobileAds.Api
         private void FinishLoad()
         {
             loading = false;
-            if (available)
-            {
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }
-            else
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
-            }
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>True once a load has finished, until the ad is shown; never while ads are not available.</summary>
+        /// <summary>True once a load has finished, until the ad is shown.</summary>
         public bool IsLoaded()
         {
-            return loaded && available;
+            return loaded;
         }
 
         /// <summary>

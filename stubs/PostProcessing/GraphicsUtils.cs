@@ -5,8 +5,7 @@ namespace UnityEngine.PostProcessing
     {
         public static void Destroy(global::UnityEngine.Object obj)
         {
-            if (obj != null)
-                global::UnityEngine.Object.Destroy(obj);
+            global::UnityEngine.Object.Destroy(obj);
         }
     }
 }

@@ -22,16 +22,10 @@ namespace UnityEngine.Purchasing
                 instance = new StandardPurchasingModule();
             return instance;
         }
-
-        internal string StoreName
-        {
-            get { return GooglePlay.Name; }
-        }
     }
 
     public class ConfigurationBuilder
     {
-        private readonly List<IPurchasingModule> modules = new List<IPurchasingModule>();
         private readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
         private ConfigurationBuilder()
@@ -40,10 +34,7 @@ namespace UnityEngine.Purchasing
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
         {
-            var builder = new ConfigurationBuilder();
-            builder.modules.Add(first);
-            builder.modules.AddRange(rest);
-            return builder;
+            return new ConfigurationBuilder();
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
@@ -57,28 +48,14 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            string storeSpecificId = storeIDs != null ? storeIDs.IdIn(StoreName) : null;
-            products.Add(new ProductDefinition(id, storeSpecificId ?? id, type));
+            string storeSpecificId = storeIDs != null ? storeIDs.IdIn(GooglePlay.Name) : null;
+            products.Add(new ProductDefinition(id, storeSpecificId ?? id));
             return this;
         }
 
         internal IEnumerable<ProductDefinition> Products
         {
             get { return products; }
-        }
-
-        private string StoreName
-        {
-            get
-            {
-                foreach (IPurchasingModule module in modules)
-                {
-                    var standard = module as StandardPurchasingModule;
-                    if (standard != null)
-                        return standard.StoreName;
-                }
-                return GooglePlay.Name;
-            }
         }
     }
 }

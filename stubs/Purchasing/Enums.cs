@@ -11,22 +11,16 @@ namespace UnityEngine.Purchasing
     public enum PurchaseProcessingResult
     {
         /// <summary>The game has granted the product.</summary>
-        Complete,
-        /// <summary>The game has not finished granting it yet.</summary>
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        /// <summary>The product is not known to the store or not for sale.</summary>
-        ProductUnavailable,
         /// <summary>The payment was not made.</summary>
         PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        /// <summary>No product was configured.</summary>
-        NoProductsAvailable
     }
 }

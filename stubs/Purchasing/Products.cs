@@ -6,11 +6,10 @@ namespace UnityEngine.Purchasing
 {
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         /// <summary>The general id the game uses.</summary>
@@ -18,8 +17,6 @@ namespace UnityEngine.Purchasing
 
         /// <summary>The id in the store the game runs against.</summary>
         public string storeSpecificId { get; }
-
-        internal ProductType type { get; }
     }
 
     public class Product
@@ -43,11 +40,6 @@ namespace UnityEngine.Purchasing
         {
             foreach (ProductDefinition definition in definitions)
                 all.Add(new Product(definition));
-        }
-
-        internal int Count
-        {
-            get { return all.Count; }
         }
 
         /// <summary>The product with this general id, or null when there is none.</summary>

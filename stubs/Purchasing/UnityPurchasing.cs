@@ -33,20 +33,11 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static bool storePays;
 
-        /// <summary>
-        /// On the next frame, hands the listener a store holding the configured products
-        /// (OnInitialized), or OnInitializeFailed(NoProductsAvailable) when none was configured.
-        /// </summary>
+        /// <summary>On the next frame, hands the listener a store holding the configured products.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var products = new ProductCollection(builder.Products);
-            global::UnityEngine.PlayerLoop.Post(() =>
-            {
-                if (products.Count == 0)
-                    listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else
-                    listener.OnInitialized(new StoreController(listener, products), new ExtensionProvider());
-            });
+            global::UnityEngine.PlayerLoop.Post(() => listener.OnInitialized(new StoreController(listener, products), new ExtensionProvider()));
         }
 
         private class StoreController : IStoreController
@@ -63,16 +54,10 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                bool known = product != null && product.availableToPurchase
-                    && products.WithID(product.definition.id) == product;
                 bool paid = storePays;
                 global::UnityEngine.PlayerLoop.Post(() =>
                 {
-                    if (!known)
-                    {
-                        listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    }
-                    else if (!paid)
+                    if (!paid)
                     {
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     }

@@ -27,7 +27,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     public class Animator : Behaviour
@@ -40,7 +39,6 @@ namespace UnityEngine
         [NonSerialized] float clipTime;
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public void SetTrigger(string name) { trigger = name; }
 
@@ -62,7 +60,7 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             AnimationClip clip = current ?? Default;
-            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip, weight = 1f } };
+            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip } };
         }
 
         internal override void EngineUpdate()

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) { colors[Shader.PropertyToID(name)] = value; }
-        public Color GetColor(string name)
+        Color GetColor(string name)
         {
             Color c;
             return colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : Color.white;

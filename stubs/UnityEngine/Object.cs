@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum HideFlags { None = 0, DontSave = 52 }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -78,7 +78,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -93,7 +92,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return m_Active; } }
         public bool activeInHierarchy
         {
             get { return m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
@@ -179,11 +177,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) received |= PlayerLoop.Send((MonoBehaviour)c, methodName);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour && !c.destroyed) PlayerLoop.Send((MonoBehaviour)c, methodName);
         }
         public void SendMessageUpwards(string methodName, SendMessageOptions options)
         {
@@ -205,7 +200,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 
         /// <summary>Per-frame work of engine components (animation, physics) while active.</summary>
         internal virtual void EngineUpdate() { }

@@ -23,10 +23,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider m_Collider;
-        internal Vector3 m_Point;
         internal float m_Distance;
         public Collider collider { get { return m_Collider; } }
-        public Vector3 point { get { return m_Point; } }
         public float distance { get { return m_Distance; } }
         /// <summary>The attached Rigidbody's transform when there is one, else the collider's.</summary>
         public Transform transform
@@ -90,7 +88,7 @@ namespace UnityEngine
                 if (Slab(ray.origin, ray.direction, min, max, out d) && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { m_Collider = c, m_Distance = d, m_Point = ray.origin + ray.direction * d };
+                    hitInfo = new RaycastHit { m_Collider = c, m_Distance = d };
                 }
             }
             return hitInfo.collider != null;
@@ -111,7 +109,7 @@ namespace UnityEngine
                 float d;
                 if (Inside(center, min, max)) d = 0f;
                 else if (!Slab(center, dir, min, max, out d) || d > maxDistance) continue;
-                hits.Add(new RaycastHit { m_Collider = c, m_Distance = d, m_Point = d == 0f ? Vector3.zero : center + dir * d });
+                hits.Add(new RaycastHit { m_Collider = c, m_Distance = d });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -151,37 +149,24 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Acceleration = 5 }
 
-    /// <summary>Moved by its velocities every frame; no gravity and no collisions.</summary>
+    /// <summary>Moved by its velocities every frame; no gravity and no collisions. Its mass is 1, so
+    /// a force is an acceleration.</summary>
     public class Rigidbody : Component
     {
-        public float mass = 1f;
+        const float angularDrag = 0.05f;
         public float drag;
-        public float angularDrag = 0.05f;
         public float maxAngularVelocity = 7f;
-        public Vector3 velocity;
+        Vector3 velocity;
         public Vector3 angularVelocity;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
+        public void AddForce(Vector3 force) { velocity += force * Time.deltaTime; }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            angularVelocity += Change(transform.rotation * torque, mode);
+            angularVelocity += transform.rotation * torque * Time.deltaTime;
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-        }
-
-        Vector3 Change(Vector3 v, ForceMode mode)
-        {
-            float dt = Time.deltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: return v / mass * dt;
-                case ForceMode.Acceleration: return v * dt;
-                case ForceMode.Impulse: return v / mass;
-                default: return v;
-            }
         }
 
         internal override void EngineUpdate()
@@ -204,8 +189,8 @@ namespace UnityEngine
     /// <summary>A top-down orthographic view of the x-z plane, the screen 1280 by 720 pixels.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 9f;
-        public int pixelWidth = 1280, pixelHeight = 720;
+        const float orthographicSize = 9f;
+        const int pixelWidth = 1280, pixelHeight = 720;
 
         float PixelsPerUnit { get { return pixelHeight / (2f * orthographicSize); } }
 

@@ -24,11 +24,10 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None = 0, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -108,20 +107,21 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, int> values;
-        static string loadedFrom;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+        /// <summary>A new player process reads the prefs afresh from its folder.</summary>
+        internal static void Reset() { values = null; }
 
         static Dictionary<string, int> Values
         {
             get
             {
-                if (values == null || loadedFrom != FilePath)
+                if (values == null)
                 {
-                    loadedFrom = FilePath;
                     values = new Dictionary<string, int>();
-                    if (File.Exists(loadedFrom))
-                        foreach (string line in File.ReadAllLines(loadedFrom))
+                    if (File.Exists(FilePath))
+                        foreach (string line in File.ReadAllLines(FilePath))
                         {
                             int tab = line.LastIndexOf('\t');
                             if (tab > 0) values[line.Substring(0, tab)] = int.Parse(line.Substring(tab + 1));

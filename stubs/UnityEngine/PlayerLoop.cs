@@ -47,6 +47,7 @@ namespace UnityEngine
             activeScene = pendingScene = -1; quit = false;
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Reset();
         }
 
         /// <summary>Loads a scene at once, as the player does with the first scene.</summary>

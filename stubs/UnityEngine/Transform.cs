@@ -16,7 +16,7 @@ namespace UnityEngine
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.Normalized(); } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }

@@ -21,27 +21,9 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor;
 
-        public static ColorBlock defaultColorBlock
-        {
-            get
-            {
-                return new ColorBlock
-                {
-                    normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-                    pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-                    colorMultiplier = 1f, fadeDuration = 0.1f
-                };
-            }
-        }
-
-        public static bool operator ==(ColorBlock a, ColorBlock b)
-        {
-            return a.normalColor == b.normalColor && a.highlightedColor == b.highlightedColor && a.pressedColor == b.pressedColor
-                && a.disabledColor == b.disabledColor && a.colorMultiplier == b.colorMultiplier && a.fadeDuration == b.fadeDuration;
-        }
+        public static bool operator ==(ColorBlock a, ColorBlock b) { return a.normalColor == b.normalColor; }
         public static bool operator !=(ColorBlock a, ColorBlock b) { return !(a == b); }
         public override bool Equals(object o) { return o is ColorBlock && this == (ColorBlock)o; }
         public override int GetHashCode() { return normalColor.GetHashCode(); }
@@ -50,7 +32,7 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
+        public ColorBlock colors = new ColorBlock { normalColor = Color.white };
     }
 
     public class Button : Selectable
