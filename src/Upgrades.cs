@@ -76,6 +76,9 @@ public class Upgrades : MonoBehaviour {
 					PlayerState.Instance.AllySelection2 = i + 11;
 				if (PlayerPrefs.GetInt ("Buddy" + (PlayerState.Instance.AllySelection3 - 11)) != 1)
 					PlayerState.Instance.AllySelection3 = i + 11;
+				// The menu lists it at once, as StageLock.UnlockBuddy has them do.
+				if (SceneManager.GetActiveScene ().buildIndex == 0 && !CheckStageLock.Instance.BuddyUnlocked[i - 1])
+					CheckStageLock.Instance.CheckLock ();
 			} else if (SceneManager.GetActiveScene ().buildIndex == 1 && BCount (i, "") >= BCount (i, "goal")) {
 				// Enough of these enemies fell in battle: they join as a buddy at once.
 				StageLock.Instance.UnlockBuddy (i);

@@ -323,10 +323,16 @@ public class MenuTests
     {
         Game game = Play.New();
         game.Run("click UnlockAll");
+        // The buddies it brings are in the party lists at once.
+        game.Run("click Characters");
+        game.Run("click Party");
+        Assert.True(Play.Active("Scroll View2/Viewport/Content/Buddy12"));
+        Assert.Empty(PlayerLoop.errors);
+        game.Run("click Close");
+        game.Run("click Back");
         game.Run("click Play");
         Assert.True(Interactable("Button1.42"));
         Assert.True(Interactable("Button1.4001"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Buddy12"));
     }
 
     [Fact]
