@@ -227,10 +227,10 @@ public class BattleTests
     }
 
     [Fact]
-    public void StageTwoFightersPushStunConfusePoisonAndBurnAndEachEffectEnds()
+    public void StageFiveFightersPushStunConfusePoisonAndBurnAndEachEffectEnds()
     {
-        // Stage 5 sends a cow, a monkey, a rabbit, a snake and a dog down one lane, twice. One archer
-        // holds the lane, and another comes whenever it falls.
+        // Stage 5 sends a cow, a monkey, a rabbit, a snake and a dog (then a pig and a dragon) down
+        // one lane, twice. One archer holds the lane, and another comes whenever it falls.
         Game game = Stage(5);
         UnityEngine.Random.InitState(2);
         game.Run("click TimeButton");

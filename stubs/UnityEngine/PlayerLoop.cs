@@ -78,7 +78,7 @@ namespace UnityEngine
             foreach (Action a in now) Guard(a, "callback");
 
             foreach (MonoBehaviour b in Behaviours())
-                if (b.awoken && !b.started && b.enabled)
+                if (b.awoken && !b.started && b.enabled && !b.destroyPending && !Doomed(b.transform))
                 {
                     b.started = true;
                     Send(b, "Start");
@@ -107,9 +107,9 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours()
         {
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.activeInHierarchy && !Doomed(go.transform))
+                if (!go.destroyed && go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour && !c.destroyed && !c.destroyPending) yield return (MonoBehaviour)c;
+                        if (c is MonoBehaviour && !c.destroyed) yield return (MonoBehaviour)c;
         }
 
         /// <summary>The object or one above it waits to be destroyed at the end of this frame.</summary>
@@ -166,14 +166,13 @@ namespace UnityEngine
             return m;
         }
 
-        /// <summary>Calls a message by name; false when the behaviour has no such method.</summary>
-        internal static bool Send(MonoBehaviour b, string name)
+        /// <summary>Calls a message by name; nothing happens when the behaviour has no such method.</summary>
+        internal static void Send(MonoBehaviour b, string name)
         {
             MethodInfo m = Method(b.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             try { m.Invoke(b, null); }
             catch (TargetInvocationException e) { Report(e.InnerException, b.GetType().Name + "." + name); }
-            return true;
         }
 
         static void Guard(Action a, string where)
