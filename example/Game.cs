@@ -44,6 +44,7 @@ public class Game
     {
         string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return "";
+        if ((w[0] == "tap" || w[0] == "touch") && Camera.main == null) return "nothing to " + w[0] + ": this scene has no camera";
         try
         {
             switch (w[0])
@@ -157,7 +158,8 @@ public class Game
 
     string Key(string key, float seconds)
     {
-        var k = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
+        KeyCode k;
+        if (!Enum.TryParse(key, true, out k)) return "no key named " + key;
         Input.SetKey(k, true);
         Wait(seconds);
         Input.SetKey(k, false);

@@ -211,6 +211,7 @@ public class SceneControl : MonoBehaviour {
 
 	// Stage Win / End Game
 	public void ReturnMenu() {
+		ReadTextSpeech.Instance.TutorialOn = false;
 		if (MasterScript.Instance.EndlessMode) {
 			StageWin.Instance.EndlessQuit ();
 		}

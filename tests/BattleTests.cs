@@ -94,6 +94,13 @@ public class BattleTests
         game.Run("click Characters");
         game.Run("click Char1");
         game.Run("click Back");
+        // Leaving from a tutorial step ends the tutorial: the menu runs at full speed and its fade goes.
+        Stage(1, game, tutorial: true);
+        game.Run("click PauseButton");
+        game.Run("click QuitStage");
+        game.Run("click QuitYes");
+        Assert.Equal(1f, Time.timeScale);
+        game.Wait(1.5f);
         Stage(1, game, tutorial: true);
         Assert.Equal(100, Game.Find("TilesMaster").GetComponentsInChildren<Taken>().Length);
         string hud = game.Show("Canvas");
