@@ -17,10 +17,6 @@ public static class Battle
         GameObject cam = Ui.Obj("Main Camera", rig.transform, typeof(Camera));
         cam.tag = "MainCamera";
         cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-        // Under the whole field, so a unit pushed off the grid still finds ground below it.
-        GameObject ground = Ui.Obj("Ground", null);
-        ground.transform.position = new Vector3(5f, -1.75f, 2.5f);
-        ground.AddComponent<BoxCollider>().size = new Vector3(60f, 0.5f, 60f);
 
         // Touches reach the tiles and the cube's layer, through the units that stand on them.
         Ui.Obj("TouchInput", null, typeof(TouchInput)).GetComponent<TouchInput>().touchInputMask = 1 << Prefabs.TileLayer | 1 << CubeLayer;

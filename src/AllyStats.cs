@@ -631,9 +631,8 @@ public class AllyStats : MonoBehaviour
         // stands on.
         bool tileAhead = Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z), new Vector3(0, -1, 0), out hit, 3f);
 
-        // hit.transform is read even when tileAhead is false, so this line needs a collider under
-        // the unit.
-        if (hit.transform.tag == "Tile")
+        // With no collider under the unit, it keeps the grid cell it had.
+        if (tileAhead && hit.transform.tag == "Tile")
         {
             tile = hit.transform.gameObject;
             Taken tileScript = tile.GetComponent<Taken>();
@@ -738,6 +737,7 @@ public class AllyStats : MonoBehaviour
                 }
 
 
+                otherAllyS = null;
                 if (ValidHealAlly.Count > 0)
                 {
                     // The scan runs backwards and takes the first injured ally it finds from the
@@ -756,8 +756,8 @@ public class AllyStats : MonoBehaviour
                     }
                 }
 
-                // otherAllyS is a field, so when no injured ally is found this frame, it still
-                // holds the target from an earlier frame.
+                // otherAllyS is cleared before the scan, so it is null when no injured ally is in
+                // range this frame.
                 if (otherAllyS == null)
                 {
                     IsHealing = false;

@@ -145,8 +145,13 @@ public class AllyStats06 : MonoBehaviour
         aDex = PlayerState.Instance.Dexterity(Level);
         aDef = PlayerState.Instance.Defense(Level);
 
-        // These sums use the currinv values held when the call starts. The refresh below only
-        // reaches b-stats on the next call.
+        currinvh = PlayerState.Instance.Invhealth(SNh);
+        currinvatk = PlayerState.Instance.Invstat(SNatk);
+        currinvspd = PlayerState.Instance.Invstat(SNspd);
+        currinvdex = PlayerState.Instance.Invstat(SNdex);
+        currinvdef = PlayerState.Instance.Invstat(SNdef);
+
+        // These sums add the investment refreshed just above.
         bHealth = aHealth * FactorHealth + currinvh;
         bAtk = aAtk * FactorAtk + currinvatk;
         bSpd = aSpd * FactorSpd + currinvspd;
@@ -155,12 +160,6 @@ public class AllyStats06 : MonoBehaviour
 
         AvlbPts = PlayerState.Instance.AvlbPts(PlayerState.Instance.Level(Exp));
         Balpts = AvlbPts - UsedPts;
-
-        currinvh = PlayerState.Instance.Invhealth(SNh);
-        currinvatk = PlayerState.Instance.Invstat(SNatk);
-        currinvspd = PlayerState.Instance.Invstat(SNspd);
-        currinvdex = PlayerState.Instance.Invstat(SNdex);
-        currinvdef = PlayerState.Instance.Invstat(SNdef);
     }
 
     // Start is called before the first frame update

@@ -128,7 +128,13 @@ public class AllyStats11 : MonoBehaviour {
 		aDex = PlayerState.Instance.Dexterity(Level);
 		aDef = PlayerState.Instance.Defense(Level);
 		
-		// This reads the currinv values held on entry, which are refreshed only below. For
+		currinvh = PlayerState.Instance.Invhealth(SNh);
+		currinvatk = PlayerState.Instance.Invstat(SNatk);
+		currinvspd = PlayerState.Instance.Invstat(SNspd);
+		currinvdex = PlayerState.Instance.Invstat(SNdex);
+		currinvdef = PlayerState.Instance.Invstat(SNdef);
+
+		// This adds the investment refreshed just above. For
 		// example, aDex 50 × 1.4 + currinvdex 5 = 75.
 		bHealth = aHealth * FactorHealth + currinvh;
 		bAtk = aAtk * FactorAtk + currinvatk;
@@ -138,11 +144,6 @@ public class AllyStats11 : MonoBehaviour {
 		
 		AvlbPts = PlayerState.Instance.AvlbPts (PlayerState.Instance.Level(Exp));
 		Balpts = AvlbPts - UsedPts;
-		currinvh = PlayerState.Instance.Invhealth(SNh);
-		currinvatk = PlayerState.Instance.Invstat(SNatk);
-		currinvspd = PlayerState.Instance.Invstat(SNspd);
-		currinvdex = PlayerState.Instance.Invstat(SNdex);
-		currinvdef = PlayerState.Instance.Invstat(SNdef);
 		
 	}
 	

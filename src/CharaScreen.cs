@@ -201,11 +201,11 @@ public class CharaScreen : MonoBehaviour {
 
         
         // Display text current investment
-        curHptxt.text = tryInvh.ToString("####");
-        curAtktxt.text = tryInvatk.ToString("####");
-        curSpdtxt.text = tryInvspd.ToString("####");
-        curDextxt.text = tryInvdex.ToString("####");
-        curDeftxt.text = tryInvdef.ToString("####");
+        curHptxt.text = tryInvh.ToString();
+        curAtktxt.text = tryInvatk.ToString();
+        curSpdtxt.text = tryInvspd.ToString();
+        curDextxt.text = tryInvdex.ToString();
+        curDeftxt.text = tryInvdef.ToString();
 
 
         // Display text current required points
@@ -240,15 +240,16 @@ public class CharaScreen : MonoBehaviour {
     }
     /// <summary>
     /// Lowers a stat number by one and refunds Ptsreq(SN), the cost of the step being removed.
+    /// savedSN is the number saved for the same stat.
     /// </summary>
-    private int MinusSN(int SN) {
+    private int MinusSN(int SN, int savedSN) {
         TryingUpdate();
         tryBalPts = tryAvlbPts - tryUsedPts;
         // The refund may not take used points below curUsedPts, the amount already saved. Example:
         // saved used 6, trial used 9, step cost 4 leaves 5, which is under 6, so nothing is
-        // undone. Steps that were saved cannot be given back here, and the stat number never goes
-        // below 0.
-        if (SN>0 && tryUsedPts >= PlayerState.Instance.Ptsreq(SN) && (tryUsedPts - PlayerState.Instance.Ptsreq(SN)) >= curUsedPts) {
+        // undone. Steps that were saved cannot be given back here, in this stat or any other, and
+        // the stat number never goes below 0.
+        if (SN>0 && SN > savedSN && tryUsedPts >= PlayerState.Instance.Ptsreq(SN) && (tryUsedPts - PlayerState.Instance.Ptsreq(SN)) >= curUsedPts) {
             tryUsedPts -= PlayerState.Instance.Ptsreq(SN);
             SN -= 1;
         }
@@ -319,7 +320,7 @@ public class CharaScreen : MonoBehaviour {
     }
 
     public void TryDownHp() {
-        trySNh = MinusSN(trySNh);
+        trySNh = MinusSN(trySNh, PlayerState.Instance.SNh);
         tryInvh = PlayerState.Instance.Invhealth(trySNh);
         print("SNh = " + trySNh);
         print(tryAvlbPts + " = " + tryUsedPts + "Used + " + tryBalPts + "Bal");
@@ -331,7 +332,7 @@ public class CharaScreen : MonoBehaviour {
     }
 
     public void TryDownAtk() {
-        trySNatk = MinusSN(trySNatk);
+        trySNatk = MinusSN(trySNatk, PlayerState.Instance.SNatk);
         tryInvatk = PlayerState.Instance.Invstat(trySNatk);
         print("SNatk = " + trySNatk);
         print(tryAvlbPts + " = " + tryUsedPts + "Used + " + tryBalPts + "Bal");
@@ -343,7 +344,7 @@ public class CharaScreen : MonoBehaviour {
     }
 
     public void TryDownSpd() {
-        trySNspd = MinusSN(trySNspd);
+        trySNspd = MinusSN(trySNspd, PlayerState.Instance.SNspd);
         tryInvspd = PlayerState.Instance.Invstat(trySNspd);
         print("SNspd = " + trySNspd);
         print(tryAvlbPts + " = " + tryUsedPts + "Used + " + tryBalPts + "Bal");
@@ -355,7 +356,7 @@ public class CharaScreen : MonoBehaviour {
     }
 
     public void TryDownDex() {
-        trySNdex = MinusSN(trySNdex);
+        trySNdex = MinusSN(trySNdex, PlayerState.Instance.SNdex);
         tryInvdex = PlayerState.Instance.Invstat(trySNdex);
         print("SNdex = " + trySNdex);
         print(tryAvlbPts + " = " + tryUsedPts + "Used + " + tryBalPts + "Bal");
@@ -367,7 +368,7 @@ public class CharaScreen : MonoBehaviour {
     }
 
     public void TryDownDef() {
-        trySNdef = MinusSN(trySNdef);
+        trySNdef = MinusSN(trySNdef, PlayerState.Instance.SNdef);
         tryInvdef = PlayerState.Instance.Invstat(trySNdef);
         print("SNdef = " + trySNdef);
         print(tryAvlbPts + " = " + tryUsedPts + "Used + " + tryBalPts + "Bal");

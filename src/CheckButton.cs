@@ -22,7 +22,7 @@ public class CheckButton : MonoBehaviour
 
         ButtonAddListener();
 
-        updateCount = currentScene == 0 ? 1 : 0;    //for character scene
+        updateCount = 0;    //for character scene
         updateCountInGame = 0; //for in game scene (with coin)
     }
 
@@ -56,11 +56,14 @@ public class CheckButton : MonoBehaviour
     }
 
     /// <summary>
-    /// AddListener adds to the existing listeners and removes none, so it runs once for the buttons
-    /// of each scene. The child names must match the scene exactly.
+    /// The listeners added earlier are removed first, so a button that is connected again still
+    /// performs its upgrade once a click. The child names must match the scene exactly.
     /// </summary>
     void ButtonAddListener()
     {
+        foreach (string button in new string[] { "CH+", "CA+", "CS+", "CDf+", "CRg+", "SH+", "SA+", "SS+", "SDf+" })
+            Upgrades.getChildGameObject(gameObject, button).GetComponent<Button>().onClick.RemoveAllListeners();
+
         //Button on Click Listener
         Upgrades.getChildGameObject(gameObject, "CH+").gameObject.GetComponent<Button>().onClick.AddListener(() => {
                 Upgrades.Instance.CoinHpUp();

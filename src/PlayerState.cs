@@ -134,14 +134,11 @@ public class PlayerState : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Re-derives characters 1..12 from their Exp and ranks. StatsUpdate sums the b-stats from the
-	/// investment it holds on entry, so the second call brings them up to date.
+	/// Re-derives characters 1..12 from their Exp and ranks.
 	/// </summary>
 	public void AllyStatsUpdate () {
-		for (int n = 1; n <= 12; n++) {
+		for (int n = 1; n <= 12; n++)
 			Call (Unit (n), "StatsUpdate");
-			Call (Unit (n), "StatsUpdate");
-		}
 		ShowUnit ();
 	}
 

@@ -42,6 +42,7 @@ public class ProjectileScript : MonoBehaviour {
 		//maintain anchor position when not moving
 		if (Anchor != null && HasStarted == false) {
 			transform.position = new Vector3 (Anchor.transform.position.x + ProjXOffset, Anchor.transform.position.y, Anchor.transform.position.z);
+			SpawnPosition = transform.position;
 		}
 		
 		if (HasStarted == true) {

@@ -239,10 +239,17 @@ public class BattleTests
         // Stage 5 sends a cow, a monkey, a rabbit, a snake and a dog (then a pig and a dragon) down
         // one lane, twice. One archer holds the lane, and another comes whenever it falls.
         Game game = Stage(5);
+        // Pushed back off the grid, a unit keeps its last cell and goes on.
+        Summon(game, "Char1", "0.5 7");
+        AllyStats pushed = All("Scorpio(Clone)").Single().GetComponent<AllyStats>();
+        pushed.Pushback(2f);
+        game.Wait(0.5f);
+        Assert.True(pushed.transform.position.x < 0f);
+        Assert.Empty(PlayerLoop.errors);
         UnityEngine.Random.InitState(2);
         game.Run("click TimeButton");
         var watch = new Watch(game, 20f, () => Game.Find("Speech").activeInHierarchy,
-            () => { if (Count("Scorpio(Clone)") == 0) Summon(game, "Char1", "7.5 2"); });
+            () => { if (Count("Scorpio(Clone)") < 2) Summon(game, "Char1", "7.5 2"); });
         foreach (string seen in new[] { "ally pushed back", "ally stunned", "Timer(Clone)", "ally confused", "ally poisoned",
             "PopupPoison(Clone)", "ParticleEnemyAOE(Clone)", "TileOnFire(Clone)" })
             Assert.True(watch.Seen.Contains(seen), seen + " not seen in " + string.Join(", ", watch.Seen.Where(x => x.Contains("=") || x.Contains(" "))));

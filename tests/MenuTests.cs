@@ -80,21 +80,27 @@ public class MenuTests
     public void StatPointsAreBoughtWithinTheBalanceTakenBackToTheSavedRankAndSaved()
     {
         Game game = Play.New();
-        AllyStats11.Instance.Exp = 10;
+        PlayerPrefs.SetInt("Character10", 1);
+        AllyStats10.Instance.Exp = 20;
         game.Run("click Characters");
-        Assert.Equal("2", Text("BalPtstxt"));
+        game.Wait(1.1f);
+        game.Run("click Char10");
+        Assert.Equal("3", Text("BalPtstxt"));
         game.Run("click HpUp");
         game.Run("click HpUp");
-        game.Run("click HpUp");
-        Assert.Equal("0", Text("BalPtstxt"));
-        Assert.Equal("2", Text("UsedPtstxt"));
         game.Run("click SaveStats");
-        Assert.Equal(2, AllyStats11.Instance.SNh);
-        Assert.Equal(2, AllyStats11.Instance.UsedPts);
-        Assert.Equal(100 * AllyStats11.Instance.FactorHealth + 20, AllyStats11.Instance.bHealth, 3);
-        game.Run("click HpDown");
-        Assert.Equal("0", Text("BalPtstxt"));
+        Assert.Equal(2, AllyStats10.Instance.SNh);
+        Assert.Equal(2, AllyStats10.Instance.UsedPts);
+        Assert.Equal(150 * AllyStats10.Instance.FactorHealth + 20, AllyStats10.Instance.bHealth, 3);
         game.Run("click AtkUp");
+        game.Run("click AtkUp");
+        Assert.Equal("0", Text("BalPtstxt"));
+        Assert.Equal("3", Text("UsedPtstxt"));
+        // A step bought in another stat does not free the saved ones; the unsaved step goes back.
+        game.Run("click HpDown");
+        Assert.Equal("20", Text("curHptxt"));
+        Assert.Equal("3", Text("UsedPtstxt"));
+        game.Run("click AtkDown");
         Assert.Equal("2", Text("UsedPtstxt"));
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Events: UnityEvent and its listeners. Listeners wired in the scene
-// (the Inspector's persistent ones) and those added in code are kept in one list.
+// (the Inspector's persistent ones) and those added in code are kept in one list, which
+// RemoveAllListeners empties.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,7 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
