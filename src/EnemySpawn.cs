@@ -554,10 +554,9 @@ public class EnemySpawn : MonoBehaviour
             } 
         }
     
-        // This points at the shared array rather than a copy. The halving below therefore changes
-        // EndGeneralSecondsToSpawn itself, and it compounds each time it runs. Two such rounds
-        // turn 3 into 1.5 and then 0.75.
-        SecondsToSpawn = EndGeneralSecondsToSpawn;
+        // A copy, so the halving below leaves EndGeneralSecondsToSpawn as it is and each such round
+        // turns 3 into 1.5.
+        SecondsToSpawn = (float[])EndGeneralSecondsToSpawn.Clone();
 
         SpawnRowNumber = new int[EnemyList.Length];
         for(int k = 0;k < EnemyList.Length;k++){

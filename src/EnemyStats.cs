@@ -191,7 +191,7 @@ public class EnemyStats : MonoBehaviour
 
      List<Transform> hitAlly1;
      List<Transform> hitEnemy1;
-    List<Transform> hitPoop1;
+    List<Transform> hitPoop1 = new List<Transform>();
 
     Vector3 PushCurrentPosition;
     Vector3 PushTargetPosition;
@@ -388,7 +388,7 @@ public class EnemyStats : MonoBehaviour
         bool Depth = Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z), new Vector3(0f, -1f, 0f), out depthHit, 3f);
         // The downward ray starts 0.5 above the pivot and reaches 3 units, so the enemy keeps its
         // last grid cell whenever no Tile is beneath it.
-        if (depthHit.transform.tag == "Tile")
+        if (Depth && depthHit.transform.tag == "Tile")
         {
             tile = depthHit.transform.gameObject;
             Taken TL = tile.GetComponent<Taken>();
@@ -596,8 +596,8 @@ public class EnemyStats : MonoBehaviour
         {
 
             // The endless-mode score adds level times both the coin and the experience rewards. A
-            // coin bonus therefore raises the score as well.
-            if (MasterScript.Instance.EndlessMode)
+            // coin bonus therefore raises the score as well. The bull's fake deaths score nothing.
+            if (MasterScript.Instance.EndlessMode && IsBossBull == false)
             {
                 MasterScript.Instance.SurvivalScore = Mathf.RoundToInt(MasterScript.Instance.SurvivalScore + (EnemyLevel * MoneyDrop) + (EnemyLevel * ExpDrop));
             }
@@ -691,9 +691,9 @@ public class EnemyStats : MonoBehaviour
             
             if (Random.value < StardustChance)
             {
-                // Only 65 percent of StardustDrop is added, but the popup shows the whole amount.
+                // Only 65 percent of StardustDrop is added, and the popup shows that amount.
                 upgrades.Stardust = upgrades.Stardust + (StardustDrop * 0.65f);
-                PopupController.CreatePopupStardust(StardustDrop, transform);
+                PopupController.CreatePopupStardust(StardustDrop * 0.65f, transform);
             }
 
             PlayerState.Instance.CollectExpDrop(ExpDrop);

@@ -573,6 +573,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < 10; i++) {
 				int AT2x = i;
 				int AT2z = Z2;
@@ -711,6 +712,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < 10; i++) {
 				int AT2x = i;
 				int AT2z = Z2;
@@ -784,6 +786,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < 10; i++) {
 				int AT2x = i;
 				int AT2z = Z2;
@@ -831,6 +834,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < ArraySizeSkill05; i++) {
 				int Q2x = X2 + array [i, 0];
 				int Q2z = Z2 + array [i, 1];
@@ -906,6 +910,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < 10; i++) {
 				int AT2x = i;
 				int AT2z = Z2;
@@ -1036,6 +1041,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < ArraySizeSkill10; i++) {
 				int Q2x = X2 + array [i, 0];
 				int Q2z = Z2 + array [i, 1];
@@ -1076,7 +1082,7 @@ public class TileCreate: MonoBehaviour {
 				}
 			}
 			// Damage is based on AllyStats11, with a 3.5 multiplier.
-			float SkillDmg = (AllyStats11.Instance.bAtk + Upgrades.Instance.CoinAtk)*(100 + Upgrades.Instance.StardustAtk) / 100 * 3.5f;
+			float SkillDmg = (AllyStats10.Instance.bAtk + Upgrades.Instance.CoinAtk)*(100 + Upgrades.Instance.StardustAtk) / 100 * 3.5f;
 			for (int i = 0; i < enemS.Count; i++) {
 				enemS [i].Hp -= SkillDmg;
 				enemS [i].Stun (5f);
@@ -1116,6 +1122,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < ArraySizeSkill11; i++) {
 				int Q2x = X2 + array [i, 0];
 				int Q2z = Z2 + array [i, 1];
@@ -1206,6 +1213,7 @@ public class TileCreate: MonoBehaviour {
 			for (int j = 0; j < hightlightTiles.Count; j++) {
 				Destroy (hightlightTiles [j]);
 			}
+			hightlightTiles.Clear ();
 			for (int i = 0; i < ArraySizeSkill12; i++) {
 				int Q2x = X2 + array [i, 0];
 				int Q2z = Z2 + array [i, 1];
@@ -1247,7 +1255,7 @@ public class TileCreate: MonoBehaviour {
 					}
 				}
 			}
-			float SkillDmg = (AllyStats11.Instance.bAtk + Upgrades.Instance.CoinAtk)*(100 + Upgrades.Instance.StardustAtk) / 100 * 3;
+			float SkillDmg = (AllyStats12.Instance.bAtk + Upgrades.Instance.CoinAtk)*(100 + Upgrades.Instance.StardustAtk) / 100 * 3;
 			for (int i = 0; i < enemS.Count; i++) {
 				enemS [i].Hp -= SkillDmg;
 			}
@@ -1262,8 +1270,8 @@ public class TileCreate: MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Clears all highlights and marks the aim as wiped, so TileAim will not recolour stale tiles.
-	/// The list itself is not cleared.
+	/// Clears all highlights and marks the aim as wiped, so TileAim will not recolour stale tiles
+	/// and builds them again on the next aim, on any cell. The list itself is not cleared.
 	/// </summary>
 	public void TileWipe(){
 		if (hightlightTiles != null) {
@@ -1272,6 +1280,7 @@ public class TileCreate: MonoBehaviour {
 			}
 		}
 		Tiledestroyed = true;
+		currentAimX = -1;
 	}
 
 	// Calling Boss Functions
@@ -1399,9 +1408,9 @@ public class TileCreate: MonoBehaviour {
 			for (int i = 0; i < dieSpawnqty; i++) {
 				int newX;
 				// The column is the boss column minus xOffset, clamped to 0 to 9. The row starts
-				// at the boss row and rises by one for each minion.
+				// at the boss row and rises by one for each minion, up to the top row 9.
 				int bossX = boss.XArrayLocation - xOffset;
-				int bossZ = boss.ZArrayLocation + i;
+				int bossZ = Mathf.Min (boss.ZArrayLocation + i, 9);
 				if (bossX > 9) {
 					newX = 9;
 				} else if (bossX < 0) {

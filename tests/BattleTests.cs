@@ -170,7 +170,13 @@ public class BattleTests
         Assert.Equal(0, Count("Rat(Clone)"));
         game.Wait(0.5f);
         Assert.Equal(1, Count("Rat(Clone)"));
-        game.Wait(2.2f);
+        // Pushed back off the grid, an enemy keeps its last cell and goes on.
+        EnemyStats pushed = All("Rat(Clone)").Single().GetComponent<EnemyStats>();
+        pushed.Pushback(2f);
+        game.Frames(6);
+        Assert.True(pushed.transform.position.x > 10f);
+        Assert.Empty(PlayerLoop.errors);
+        game.Wait(2.1f);
         Assert.Equal(2, Count("Rat(Clone)"));
         Assert.Equal(1, Count("Dog(Clone)"));
         Assert.Equal(0, Game.Find("SpawnTimers").transform.childCount);
@@ -282,6 +288,15 @@ public class BattleTests
         Assert.Equal("SkillToggle is not interactable", game.Run("toggle SkillToggle"));
         game.Run("click CheatStarlight");
         game.Wait(4f);
+        // The pointer rests on one tile, then with the skill armed on another, which the summon
+        // aim takes over when the skill is put away.
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6.5f, 0f, 6f));
+        game.Frames(1);
+        game.Run("toggle SkillToggle");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(7.5f, 0f, 7f));
+        game.Wait(0.1f);
+        game.Run("toggle SkillToggle");
+        Assert.Empty(PlayerLoop.errors);
         game.Run("toggle SkillToggle");
         Assert.True(Game.Find("GameMaster").GetComponent<CreateAlly>().TileSkillOn);
         GameObject rat = All("Rat(Clone)").Single();
@@ -438,9 +453,9 @@ public class BattleTests
         PlayerState.Instance.Buddy1Ele = 2;
         game.Run("click Play");
         game.Run("click Button1.1111");
+        UnityEngine.Random.InitState(3);
         game.Run("click Confirm");
         game.Wait(0.1f);
-        UnityEngine.Random.InitState(3);
         game.Run("click TimeButton");
         game.Run("click Char2");
         game.Run("slide SliderAllySelect 1");
@@ -455,10 +470,14 @@ public class BattleTests
         Assert.True(score > 0);
         Assert.Equal(score, MasterScript.Instance.SurvivalHighScore);
         Assert.Equal("Highest Wave in Survival : \nWave 1", Text("HighWave"));
+        // From wave 3 on, the second round after a boss round (or the start) comes twice as fast.
+        MasterScript.Instance.EndlessLevel = 2;
         game.Run("click NextWave");
-        Assert.Equal(2, MasterScript.Instance.EndlessLevel);
+        Assert.Equal(3, MasterScript.Instance.EndlessLevel);
+        Assert.Equal(1.5f, EnemySpawn.Instance.SecondsToSpawn[0]);
+        Assert.Equal(3f, EnemySpawn.Instance.EndGeneralSecondsToSpawn[0]);
         new Watch(game, 90f, () => Play.Active("EndlessWinPanel"), () => Defend(game));
-        Assert.Equal(2, MasterScript.Instance.SurvivalHighWave);
+        Assert.Equal(3, MasterScript.Instance.SurvivalHighWave);
 
         // Waves 4, 7, 10... are boss rounds, and their enemies come at a higher spawn level.
         MasterScript.Instance.EndlessLevel = 3;
