@@ -22,7 +22,7 @@ public class Game
         StageLock.LocalSaveStat0 = new SaveStat();
         StageLock.LocalSaveStat1 = new SaveStat();
         Directory.CreateDirectory(saveFolder);
-        Application.persistentDataPath = System.IO.Path.GetFullPath(saveFolder) + System.IO.Path.DirectorySeparatorChar;
+        Application.persistentDataPath = System.IO.Path.GetFullPath(saveFolder);
         Prefabs.Register();
         PlayerLoop.RegisterScene(0, Menu.Build);
         PlayerLoop.RegisterScene(1, Battle.Build);

@@ -88,8 +88,9 @@ public class AdvertSingleton : MonoBehaviour
         {
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
-                // Unlike the Google path in Update, this does not start ResetPointTimer.
+                // As on the Google path in Update, the reset starts ResetPointTimer.
                 PlayerState.Instance.ResetStat();
+                ResetPointTimer.Instance.StartTimer();
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");

@@ -254,7 +254,7 @@ public class ReadTextSpeech : MonoBehaviour
             }
             else
             {
-                SpeechText.text = "Castle Health Remaining: " + HealthPercentage.ToString("P1") + "\n\nCoin Reward: " + Mathf.Max(0.1f, HealthPercentage).ToString("P1") + " x $" + (Mathf.Pow(PlayerState.Instance.Coin(TempLevel), 1.4f) * 1.5f).ToString("####") + " = +" + CoinReward.ToString("C0") + "\n\nStardust Reward: +" + StardustReward.ToString("####");
+                SpeechText.text = "Castle Health Remaining: " + HealthPercentage.ToString("P1") + "\n\nCoin Reward: " + Mathf.Max(0.1f, HealthPercentage).ToString("P1") + " x $" + (Mathf.Pow(PlayerState.Instance.Coin(TempLevel), 1.4f) * 1.5f * 2f).ToString("####") + " = +" + CoinReward.ToString("C0") + "\n\nStardust Reward: +" + StardustReward.ToString("####");
             }
         }
         else
@@ -294,7 +294,7 @@ public class ReadTextSpeech : MonoBehaviour
         // Looks for the button under this object, so the ExtraReward button must be a child of it.
         Upgrades.getChildGameObject(this.gameObject, "ExtraReward").GetComponent<Button>().interactable = false;
 
-        plusCointxt.text = "+" + (CoinReward * 3).ToString("####");
+        plusCointxt.text = "+" + (CoinReward <= 1 ? 3 : CoinReward * 3).ToString("####");
         plusStardusttxt.text = "+" + (StardustReward * 3).ToString("####");
         plusCointxt.gameObject.SetActive(true);
         plusStardusttxt.gameObject.SetActive(true);

@@ -54,11 +54,16 @@ public class ResetPointTimer : MonoBehaviour
             {
                 timeRemaining = timeInterval - t;
                 TimerString = timeRemaining.ToString() + " seconds remaining";
-                ButtonTxt.text = TimerString;
+                // The menu's button and text are gone while another scene is loaded; the count
+                // goes on without them.
+                if (ButtonTxt != null)
+                    ButtonTxt.text = TimerString;
                 yield return new WaitForSeconds(1);
             }
-            ButtonTxt.text = OriString;
-            rButton.interactable = true;
+            if (ButtonTxt != null)
+                ButtonTxt.text = OriString;
+            if (rButton != null)
+                rButton.interactable = true;
         }
         IsCounting = false;
     }

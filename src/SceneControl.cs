@@ -72,7 +72,7 @@ public class SceneControl : MonoBehaviour {
 		StageLock.Instance.LoadProgress ();
 	}
 	public void DeleteSaveGame() {
-		File.Delete (Application.persistentDataPath + "SaveProgress.dat");
+		File.Delete (Application.persistentDataPath + "/SaveProgress.dat");
 		PlayerPrefs.DeleteKey ("IsFirstTime");
 	}
 

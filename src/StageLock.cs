@@ -443,7 +443,7 @@ public class StageLock : MonoBehaviour
 	/// </summary>
 	public void Save2Local()
 	{
-		using (FileStream fileStream = File.Create(Application.persistentDataPath + "SaveProgress.dat"))
+		using (FileStream fileStream = File.Create(Application.persistentDataPath + "/SaveProgress.dat"))
 		{
 		   BinaryFormatter binaryFormatter = new BinaryFormatter();
 		   binaryFormatter.Serialize(fileStream, StageLock.LocalSaveStat);
@@ -650,9 +650,9 @@ public class StageLock : MonoBehaviour
 	public void LoadProgressLocal()
 	{
 		// Does the file exist?
-		if(System.IO.File.Exists(Application.persistentDataPath + "SaveProgress.dat"))
+		if(System.IO.File.Exists(Application.persistentDataPath + "/SaveProgress.dat"))
 		{
-			using (FileStream fileStream = File.Open(Application.persistentDataPath + "SaveProgress.dat", FileMode.Open))
+			using (FileStream fileStream = File.Open(Application.persistentDataPath + "/SaveProgress.dat", FileMode.Open))
 			{
 			   BinaryFormatter binaryFormatter = new BinaryFormatter();
 			   binaryFormatter.Binder = new SaveStatBinder();

@@ -499,6 +499,7 @@ public class BattleTests
         Assert.Equal("Highest Wave in Survival : \nWave 4", Text("Canvas1/HighWave"));
         new Game(folder);
         Assert.Equal(4, MasterScript.Instance.SurvivalHighWave);
+        Assert.Equal(2, PlayerState.Instance.Buddy1Ele);
     }
 
     [Fact]
