@@ -629,10 +629,10 @@ public class AllyStats : MonoBehaviour
         hit = new RaycastHit();
         // This casts 3 units straight down from half a unit above the unit to find the tile it
         // stands on.
-        bool tileAhead = Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z), new Vector3(0, -1, 0), out hit, 3f);
+        bool hitBelow = Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z), new Vector3(0, -1, 0), out hit, 3f);
 
         // With no collider under the unit, it keeps the grid cell it had.
-        if (tileAhead && hit.transform.tag == "Tile")
+        if (hitBelow && hit.transform.tag == "Tile")
         {
             tile = hit.transform.gameObject;
             Taken tileScript = tile.GetComponent<Taken>();
@@ -1283,8 +1283,7 @@ public class AllyStats : MonoBehaviour
     }
 
     /// <summary>
-    /// This returns the nearest transform in the list, or null when the list is empty. Despite the
-    /// name, it compares plain distances, not squared ones.
+    /// This returns the nearest transform in the list, or null when the list is empty.
     /// </summary>
     Transform GetClosestEnemy(List<Transform> EnemiesList)
     {
@@ -1294,16 +1293,16 @@ public class AllyStats : MonoBehaviour
         }
 
         Transform bestTarget = null;
-        float closestDistanceSqr = Mathf.Infinity;
+        float closestDistance = Mathf.Infinity;
         Vector3 currentPosition = transform.position;
 
         foreach (Transform potentialTarget in EnemiesList)
         {
-            float dSqrToTarget = Vector3.Distance(currentPosition, potentialTarget.position);
-            if (dSqrToTarget < closestDistanceSqr)
+            float distanceToTarget = Vector3.Distance(currentPosition, potentialTarget.position);
+            if (distanceToTarget < closestDistance)
             {
                 bestTarget = potentialTarget;
-                closestDistanceSqr = dSqrToTarget;
+                closestDistance = distanceToTarget;
             }
         }
         return bestTarget;

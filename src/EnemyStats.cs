@@ -462,30 +462,30 @@ public class EnemyStats : MonoBehaviour
 
                 if(Healing == true)
                 {
-                    foreach(Transform thisone4 in hitEnemy)
+                    foreach(Transform enemyHit in hitEnemy)
                     {                        
-                        if (thisone4.transform.gameObject.GetComponent<EnemyStats>() == null)
+                        if (enemyHit.transform.gameObject.GetComponent<EnemyStats>() == null)
                         {
                             // The box cast also hits this enemy and its own children, so they are
                             // left out and the healer never picks itself.
-                            if (thisone4.transform == this.gameObject.transform || thisone4.transform.IsChildOf(this.gameObject.transform))
+                            if (enemyHit.transform == this.gameObject.transform || enemyHit.transform.IsChildOf(this.gameObject.transform))
                             {
 
                             }
                             else
                             {
-                                hitEnemyS.Add(thisone4.transform.gameObject.GetComponentInParent<EnemyStats>());
+                                hitEnemyS.Add(enemyHit.transform.gameObject.GetComponentInParent<EnemyStats>());
                             }
                         }
-                        else if (thisone4.transform.gameObject.GetComponent<EnemyStats>() != null)
+                        else if (enemyHit.transform.gameObject.GetComponent<EnemyStats>() != null)
                         {
-                            if (thisone4.transform == this.gameObject.transform || thisone4.transform.IsChildOf(this.gameObject.transform))
+                            if (enemyHit.transform == this.gameObject.transform || enemyHit.transform.IsChildOf(this.gameObject.transform))
                             {
 
                             }
                             else
                             {
-                                hitEnemyS.Add(thisone4.transform.gameObject.GetComponentInParent<EnemyStats>());
+                                hitEnemyS.Add(enemyHit.transform.gameObject.GetComponentInParent<EnemyStats>());
                             }
                         }
                         else
@@ -500,12 +500,12 @@ public class EnemyStats : MonoBehaviour
                         // The search walks the list from its end and takes the first entry that is
                         // below MaxHp. otherEnemyS keeps its last value when nobody is hurt, and
                         // the checks below then catch that case.
-                        for (int i4 = hitEnemyS.Count-1; i4 >= 0; i4--)
+                        for (int i = hitEnemyS.Count-1; i >= 0; i--)
                         {
-                            if (hitEnemyS[i4].Hp < hitEnemyS[i4].MaxHp)
+                            if (hitEnemyS[i].Hp < hitEnemyS[i].MaxHp)
                             {
-                                otherEnemyS = hitEnemyS[i4].transform.gameObject.GetComponentInParent<EnemyStats>();
-                                healTarget = hitEnemyS[i4].gameObject;
+                                otherEnemyS = hitEnemyS[i].transform.gameObject.GetComponentInParent<EnemyStats>();
+                                healTarget = hitEnemyS[i].gameObject;
                                 break;
                             }
                     } }
@@ -1063,20 +1063,20 @@ public class EnemyStats : MonoBehaviour
 
     public void Healed(float Healvalue)
     {
-        float DamageGot = Healvalue;
+        float HealNet = Healvalue;
 
         if (Hp + Healvalue < MaxHp)
         {
-            DamageGot = Healvalue;
-            Hp = Hp + DamageGot;
+            HealNet = Healvalue;
+            Hp = Hp + HealNet;
         }
         else if (Hp + Healvalue >= MaxHp)
         {
-            DamageGot = MaxHp - Hp;
-            Hp = Hp + DamageGot;
+            HealNet = MaxHp - Hp;
+            Hp = Hp + HealNet;
         }
 
-        PopupController.CreatePopupHeal(DamageGot, transform);
+        PopupController.CreatePopupHeal(HealNet, transform);
     }
 
 
@@ -1089,10 +1089,8 @@ public class EnemyStats : MonoBehaviour
         {
             // The rooster boss jumps to a random lane from -2 to 7. The bounds come straight from
             // Random.Range(int, int), whose upper bound is exclusive.
-            int i2 = Random.Range(-2, 8);
-            Vector3 enemyPositionNew = new Vector3(transform.position.x, transform.position.y, i2);
-
-            transform.position = enemyPositionNew;
+            int randomLane = Random.Range(-2, 8);
+            transform.position = new Vector3(transform.position.x, transform.position.y, randomLane);
             RoosterTeleport = false;
         }
 
@@ -1164,8 +1162,7 @@ public class EnemyStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the transform closest to this enemy, or null for a null or empty list. The variable
-    /// named Sqr holds a plain distance, not a squared one.
+    /// Returns the transform closest to this enemy, or null for a null or empty list.
     /// </summary>
     private Transform GetClosestEnemy(List<Transform> EnemiesList)
     {
@@ -1176,17 +1173,17 @@ public class EnemyStats : MonoBehaviour
 
         Transform bestTarget = null;
 
-        float closestDistanceSqr = Mathf.Infinity;
+        float closestDistance = Mathf.Infinity;
 
         Vector3 currentPosition = transform.position;
 
         foreach(Transform potentialTarget in EnemiesList)
         {
-            float dToree = Vector3.Distance(currentPosition, potentialTarget.position);
-            if (dToree < closestDistanceSqr)
+            float distanceToTarget = Vector3.Distance(currentPosition, potentialTarget.position);
+            if (distanceToTarget < closestDistance)
             {
                 bestTarget = potentialTarget;
-                closestDistanceSqr = dToree;
+                closestDistance = distanceToTarget;
             }
         }
 
@@ -1199,12 +1196,12 @@ public class EnemyStats : MonoBehaviour
     public void RandomEffect(AllyStats AllyTarget)
     {
         // Range(0, 5) gives 0 to 4, one for each of the five effects below.
-        int num = Random.Range(0, 5);
+        int randomEffectInt = Random.Range(0, 5);
         randomValue = Random.value;
 
         if (hasRandomEffect == true && randomValue < (critChance * RandomEffectChance)) //confuse stun poison pushback knockout
         {
-            switch (num)
+            switch (randomEffectInt)
             {
                 case (0):
                     AllyTarget.Confused(ConfusionDuration);
@@ -1256,13 +1253,13 @@ public class EnemyStats : MonoBehaviour
         anim.SetBool("IsAttacking", false);
         anim.SetBool("IsIdle", true);
 
-        GameObject timeri1 = Instantiate(timer);
-        GeneralTimer tri1 = timeri1.GetComponent<GeneralTimer>();                            
-        tri1.TargetObject = this.gameObject;
-        tri1.isEnemy = true;
-        tri1.FunctionNumber = 0;
-        tri1.Timercd = stunDuration;
-        timeri1.transform.SetParent(GameStat.Instance.TimerMaster.transform);
+        GameObject timerInstance = Instantiate(timer);
+        GeneralTimer timerScript = timerInstance.GetComponent<GeneralTimer>();                            
+        timerScript.TargetObject = this.gameObject;
+        timerScript.isEnemy = true;
+        timerScript.FunctionNumber = 0;
+        timerScript.Timercd = stunDuration;
+        timerInstance.transform.SetParent(GameStat.Instance.TimerMaster.transform);
     }
 
     public void Poison(float poisonDuration, float poisonPercentage)
