@@ -57,7 +57,7 @@ public class ChapterController : MonoBehaviour
 		tempColor2.normalColor = HighlightColor;
 		// Captures the designer-set tint of the first info slot; SetStage restores occupied slots
 		// to this color after hiding them.
-		oriImgColor1 = (Color32)StageInfoImages [0].color;
+		oriImgColor1 = StageInfoImages [0].color;
 		
 		// Hides every ContentN panel first so SetChapter can enable only the chosen one.
 		ChapterContentCheck ();

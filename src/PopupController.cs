@@ -40,11 +40,11 @@ public class PopupController : MonoBehaviour {
 
 	public static void CreatePopup(float value, Transform location, bool critbool) { //Critical hit
 		if (critbool) {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscript2, PopupHolder); //PopupParent2
+			PopupTextScript newPopUp = Instantiate(popuptextscript2, PopupHolder); //PopupParent2
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		} else {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscript, PopupHolder); //PopupParent
+			PopupTextScript newPopUp = Instantiate(popuptextscript, PopupHolder); //PopupParent
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		}
@@ -52,11 +52,11 @@ public class PopupController : MonoBehaviour {
 		
 	public static void CreatePopupE(float value, Transform location, bool critbool) { //Critical hit
 		if (critbool) {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptE2, PopupHolder); //PopupParentE2, PopupHolder
+			PopupTextScript newPopUp = Instantiate(popuptextscriptE2, PopupHolder); //PopupParentE2, PopupHolder
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		} else {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptE1, PopupHolder); //PopupParentE1, PopupHolder
+			PopupTextScript newPopUp = Instantiate(popuptextscriptE1, PopupHolder); //PopupParentE1, PopupHolder
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		}
@@ -64,37 +64,37 @@ public class PopupController : MonoBehaviour {
 
 	public static void CreatePopupCoin(float coinValue, Transform coinLocation, bool coinBonusBool) { //Coin bonus
 		if (coinBonusBool) {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptCoinBonus, PopupHolder); //PopupParentCoin2
+			PopupTextScript newPopUp = Instantiate(popuptextscriptCoinBonus, PopupHolder); //PopupParentCoin2
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(coinLocation.position);
 			newPopUp.SetCoinToText(coinValue);
 		} else {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptCoin, PopupHolder); //PopupParentCoin
+			PopupTextScript newPopUp = Instantiate(popuptextscriptCoin, PopupHolder); //PopupParentCoin
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(coinLocation.position);
 			newPopUp.SetCoinToText(coinValue);
 		}
 	}
 		
 	public static void CreatePopupStardust(float stardustValue, Transform stardustLocation) {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptStardust, PopupHolder); //PopupParentStardust
+			PopupTextScript newPopUp = Instantiate(popuptextscriptStardust, PopupHolder); //PopupParentStardust
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(stardustLocation.position);
 			newPopUp.SetStardustToText(stardustValue);
 	}
 
 	public static void CreatePopupHeal(float value, Transform location) {
-		PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptHeal, PopupHolder);	//PopupHeal
+		PopupTextScript newPopUp = Instantiate(popuptextscriptHeal, PopupHolder);	//PopupHeal
 		newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 		newPopUp.SetDamageToText(value);
 	}
 
 	public static void CreatePopupScreenText(string textToShow) {
-		PopupTextScript newPopUp = (PopupTextScript)Instantiate(popupscreentext, PopupTextHolder);
+		PopupTextScript newPopUp = Instantiate(popupscreentext, PopupTextHolder);
 		newPopUp.setScreenText(textToShow);
 	}
 
 	public static void CreatePopupScreenTextFast(string textToShow) {
 		if (PopupTextHolder.childCount < 1) {
 
-		PopupTextScript newPopUp = (PopupTextScript)Instantiate(popupscreentext, PopupTextHolder);
+		PopupTextScript newPopUp = Instantiate(popupscreentext, PopupTextHolder);
 		newPopUp.setScreenText(textToShow);
 
 		newPopUp.animator.SetFloat("TextSpeed", 10000);
@@ -104,24 +104,24 @@ public class PopupController : MonoBehaviour {
 
 
 	public static void CreatePopupSkill(float value, Transform location) { //hit
-		PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptskill, PopupHolder); //PopupParentSkill
+		PopupTextScript newPopUp = Instantiate(popuptextscriptskill, PopupHolder); //PopupParentSkill
 		newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 		newPopUp.SetDamageToText(value);
 	}
 		
 	public static void CreatePopupPoison(float value, Transform location) { //hit
-		PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptpoison, PopupHolder); //PopupPoison
+		PopupTextScript newPopUp = Instantiate(popuptextscriptpoison, PopupHolder); //PopupPoison
 		newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 		newPopUp.SetDamageToText(value);
 	}
 		
 	public static void CreatePopupKO(float value, Transform location, bool FromEnemy) {
 		if(FromEnemy == true){
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptKO_E, PopupHolder);
+			PopupTextScript newPopUp = Instantiate(popuptextscriptKO_E, PopupHolder);
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		} else {
-			PopupTextScript newPopUp = (PopupTextScript)Instantiate(popuptextscriptKO, PopupHolder);
+			PopupTextScript newPopUp = Instantiate(popuptextscriptKO, PopupHolder);
 			newPopUp.transform.position = Camera.main.WorldToScreenPoint(location.position);
 			newPopUp.SetDamageToText(value);
 		}

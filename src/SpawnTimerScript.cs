@@ -36,7 +36,7 @@ public class SpawnTimerScript : MonoBehaviour {
 				estat.EnemyLevel = SpawnEnemyLevel;
 				estat.updateStats ();
 
-				GameObject hbar = (GameObject)Instantiate (healthCanvas, Camera.main.WorldToScreenPoint(new Vector3(pos.x, pos.y + estat.HpBarHeight, pos.z)),Quaternion.identity,EnemySpawn.Instance.HealthBarHolder.transform);
+				GameObject hbar = Instantiate (healthCanvas, Camera.main.WorldToScreenPoint(new Vector3(pos.x, pos.y + estat.HpBarHeight, pos.z)),Quaternion.identity,EnemySpawn.Instance.HealthBarHolder.transform);
 
 
 				hbar.GetComponent<HealthCanvas> ().parentTransform = go.transform;

@@ -33,7 +33,7 @@ public class StageWin : MonoBehaviour
 
 	private bool WinStageChecked;
 
-	private int currentZ;
+	private int extraStageIndex;
 
 	public bool EndlessNeverWin;
 	public bool OnEndlessWin;
@@ -64,7 +64,7 @@ public class StageWin : MonoBehaviour
 		MasterScript.Instance.SurvivalScore = 0;
 
 		// -1 marks that no extra stage has been matched yet.
-		currentZ = -1;
+		extraStageIndex = -1;
 	
 	}
 
@@ -109,7 +109,7 @@ public class StageWin : MonoBehaviour
 						{
 							if (s.ToString() == StageLock.Instance.StagesNumberBeforeBoss[x])
 							{
-								PlayerPrefs.SetInt(worldIndex.ToString() + "." + StageLock.Instance.StagesNumberReplacement[x].ToString(), 1);
+								PlayerPrefs.SetInt(worldIndex.ToString() + "." + StageLock.Instance.StagesNumberReplacement[x], 1);
 							}
 						}
 
@@ -137,8 +137,8 @@ public class StageWin : MonoBehaviour
 				{
 					if (currentSceneNumber.ToString() == StageLock.Instance.StagesNumberReplacement[mm])
 					{
-						currentZ = mm;
-						PlayerPrefs.SetInt(worldIndex.ToString() + "." + (int.Parse(StageLock.Instance.StagesNumberBeforeBoss[currentZ]) + 1).ToString(), 1);
+						extraStageIndex = mm;
+						PlayerPrefs.SetInt(worldIndex.ToString() + "." + (int.Parse(StageLock.Instance.StagesNumberBeforeBoss[extraStageIndex]) + 1).ToString(), 1);
 					}
 
 				}
@@ -146,8 +146,8 @@ public class StageWin : MonoBehaviour
 				CheckStageLock.Instance.CheckLock();
 			}
 
-			// If no replacement matched, currentZ is still -1 and this index is out of range.
-			Upgrades.Instance.UnlockCheck(StageLock.Instance.StagesUnlockNumber[currentZ]);
+			// If no replacement matched, extraStageIndex is still -1 and this index is out of range.
+			Upgrades.Instance.UnlockCheck(StageLock.Instance.StagesUnlockNumber[extraStageIndex]);
 
 
 
