@@ -44,7 +44,7 @@ public class CreateAlly : MonoBehaviour
 
 	private Upgrades upgrades;
 	private bool selected = false;
-	private bool selected2 = false;
+	private bool touchExited = false;
 	private MoneyUI Moneyscr;
 
 	public GameObject GameMaster;
@@ -253,7 +253,7 @@ public class CreateAlly : MonoBehaviour
 
     private void OnTouchExit()
     {
-        selected2 = true;
+        touchExited = true;
     }
 
    
@@ -437,12 +437,12 @@ public class CreateAlly : MonoBehaviour
             
 
 
-                if (selected || selected2)
+                if (selected || touchExited)
                 {
 
                     // The flags are cleared before use so one release cannot act twice.
                     selected = false;
-                    selected2 = false;
+                    touchExited = false;
                     //PC modification: randomize the ally you were supposed to get
                     if (isAllyRandom)
                     {

@@ -54,7 +54,7 @@ public class TileCreate: MonoBehaviour {
 	private GameObject healthCanvas;
 	private Material TileHighlight;
 	public List<GameObject> hightlightTiles = new List<GameObject> ();
-	private GameObject Clo;
+	private GameObject newTile;
 	public GameObject Spawn;
 	public EnemyStats BossEnemyStats;
 	public float SpawnInterval;
@@ -119,26 +119,26 @@ public class TileCreate: MonoBehaviour {
 				// AssignedTile and the rest get AssignedTile2, e.g. (0,0) uses AssignedTile2 and
 				// (1,0) uses AssignedTile.
 				if (((x % 2 != 0) && (z % 2 == 0)) || ((x % 2 == 0) && (z % 2 != 0))) {
-					Clo = Instantiate (AssignedTile);
+					newTile = Instantiate (AssignedTile);
 					// The +0.5 puts the tile centre in the middle of its unit cell, the shift
 					// moves the whole grid, and -0.05 sits it just below y = 0. For example, x = 3
 					// with Xshift 5 gives a world x of -1.5.
-					Clo.transform.position = new Vector3 (x+0.5f-Xshift, -0.05f, z+0.5f-Zshift);
+					newTile.transform.position = new Vector3 (x+0.5f-Xshift, -0.05f, z+0.5f-Zshift);
 				} else {
-					Clo = Instantiate (AssignedTile2);
-					Clo.transform.position = new Vector3 (x+0.5f-Xshift, -0.05f, z+0.5f-Zshift);
+					newTile = Instantiate (AssignedTile2);
+					newTile.transform.position = new Vector3 (x+0.5f-Xshift, -0.05f, z+0.5f-Zshift);
 				}
 				// Later lookups go from grid index to world position through this array. Every hit
 				// test below starts from these tile transforms.
-				TileArray [x, z] = Clo; // array of location of tiles..
+				TileArray [x, z] = newTile; // array of location of tiles..
 
 				// coordinates
-				Clo.GetComponent<Taken> ().XArrayLocation = x;
-				Clo.GetComponent<Taken> ().ZArrayLocation = z;
+				newTile.GetComponent<Taken> ().XArrayLocation = x;
+				newTile.GetComponent<Taken> ().ZArrayLocation = z;
 				// TotalTiles is never reset, so calling CreateTile a second time adds to the old
 				// count.
 				TotalTiles++;
-				Clo.transform.SetParent (TilesMaster.transform);
+				newTile.transform.SetParent (TilesMaster.transform);
 			}
 		}
 	}
@@ -198,7 +198,6 @@ public class TileCreate: MonoBehaviour {
 				hightlightTiles [i].GetComponent<Renderer>().material.SetColor("_Color", TileColor2);
 				hightlightTiles [i].GetComponent<Renderer>().material.SetColor("_EmissionColor", TileColor3);
 			}
-		}	else if(hightlightTiles !=null){
 		}
 	}
 
@@ -1081,7 +1080,7 @@ public class TileCreate: MonoBehaviour {
 					}
 				}
 			}
-			// Damage is based on AllyStats11, with a 3.5 multiplier.
+			// Damage is based on AllyStats10, with a 3.5 multiplier.
 			float SkillDmg = (AllyStats10.Instance.bAtk + Upgrades.Instance.CoinAtk)*(100 + Upgrades.Instance.StardustAtk) / 100 * 3.5f;
 			for (int i = 0; i < enemS.Count; i++) {
 				enemS [i].Hp -= SkillDmg;
@@ -1442,8 +1441,7 @@ public class TileCreate: MonoBehaviour {
 		while (((BossAlive == true) && (spawnqty >= StageWin.Instance.EnemyCount) && (spawn != null) && (IsSpawning == true)) || ((BossAlive == true) && (spawnqty == -1))) {
 			// A negative boss column leaves newX at 9, not 0.
 			int newX = 9;
-			int bossX = 9;
-			bossX = boss.XArrayLocation - xOffset;
+			int bossX = boss.XArrayLocation - xOffset;
 			if (bossX > 9) {
 				newX = 9;
 			} else if (bossX >= 0) {
