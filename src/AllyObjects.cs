@@ -24,16 +24,15 @@ public class AllyObjects : MonoBehaviour {
         }
         for (int i = 1; i <= AllyCount; i++)
         {
-            GameObject temp = ObjList[i];
             // Numbers below 10 are zero-padded: 3 gives "AllyStats03" and 12 gives "AllyStats12".
             // compoList entry i-1 belongs to Obj i.
             if (i <10)
             {
-            compoList.Add(temp.GetComponent("AllyStats0" + i));
+            compoList.Add(ObjList[i].GetComponent("AllyStats0" + i));
             }
             else
             {
-                compoList.Add(temp.GetComponent("AllyStats" + i));
+                compoList.Add(ObjList[i].GetComponent("AllyStats" + i));
             }
         }
     }

@@ -362,9 +362,7 @@ public class EnemySpawn : MonoBehaviour
     void Start()
     {
         Instance = this;
-        GameObject GameM;
-        GameM = GameObject.Find("GameMaster");
-        tcscr = GameM.GetComponent<TileCreate>();
+        tcscr = GameObject.Find("GameMaster").GetComponent<TileCreate>();
         vx = tcscr.XTileSize - tcscr.Xshift;
         vz = tcscr.ZTileSize;
 
@@ -753,8 +751,7 @@ public class EnemySpawn : MonoBehaviour
             // Each call schedules one enemy by handing its delay, row, level and prefab to a new
             // timer object, and the timer does the spawning. SecondsToSpawn, SpawnRowNumber and
             // SpawnEnemyLevel must be at least as long as EnemyList, or this index throws.
-            float Seconds = SecondsToSpawn[ArrayX];
-            cdlist[ArrayX] = Seconds;
+            cdlist[ArrayX] = SecondsToSpawn[ArrayX];
             // Rows in the lists are numbered from 1, so row 1 becomes lane offset 0.
             zfloat = SpawnRowNumber[ArrayX] - 1;
             vy = 0;

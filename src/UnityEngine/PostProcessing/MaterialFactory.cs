@@ -49,8 +49,7 @@ namespace UnityEngine.PostProcessing
         {
             foreach (var mat in m_Materials)
             {
-                var m = mat.Value;
-                GraphicsUtils.Destroy(m);
+                GraphicsUtils.Destroy(mat.Value);
             }
 
             m_Materials.Clear();
