@@ -196,7 +196,7 @@ public static class Units
     /// waves (one for boss stages), so a stage takes about a minute.</summary>
     public static void Stages(EnemySpawn s)
     {
-        for (int n = 1; n <= 42; n++)
+        for (int n = 1; n <= StageLock.stages; n++)
         {
             int[] animals = StageAnimals[n - 1];
             int[] ids = Enumerable.Range(0, Math.Max(3 + n / 15, animals.Length)).Select(i => animals[i % animals.Length]).ToArray();

@@ -197,14 +197,14 @@ public class CharaSelectionController : MonoBehaviour {
             for (int i = 0; i < CheckStageLock.Instance.Buddy2SelectBtns.Length; i++) {
                 // Buddy selections come after the 12 main characters, so AllySelection2 of 12 maps
                 // to buddy button 0. Below 12 the index is negative and no button is highlighted.
-                if (i == PlayerState.Instance.AllySelection2 - 12) {
-                    CheckStageLock.Instance.Buddy2SelectBtns[PlayerState.Instance.AllySelection2 - 12].GetComponent<Button>().colors = tempColor1;
+                if (i == PlayerState.Instance.AllySelection2 - StageLock.CharaNumber) {
+                    CheckStageLock.Instance.Buddy2SelectBtns[PlayerState.Instance.AllySelection2 - StageLock.CharaNumber].GetComponent<Button>().colors = tempColor1;
                 } else if (PlayerPrefs.GetInt("Buddy" + (i + 1).ToString()) == 1)
                     CheckStageLock.Instance.Buddy2SelectBtns[i].GetComponent<Button>().colors = oriColor1;
             }
             for (int i = 0; i < CheckStageLock.Instance.Buddy3SelectBtns.Length; i++) {
-                if (i == PlayerState.Instance.AllySelection3 - 12) {
-                    CheckStageLock.Instance.Buddy3SelectBtns[PlayerState.Instance.AllySelection3 - 12].GetComponent<Button>().colors = tempColor1;
+                if (i == PlayerState.Instance.AllySelection3 - StageLock.CharaNumber) {
+                    CheckStageLock.Instance.Buddy3SelectBtns[PlayerState.Instance.AllySelection3 - StageLock.CharaNumber].GetComponent<Button>().colors = tempColor1;
                 } else if (PlayerPrefs.GetInt("Buddy" + (i + 1).ToString()) == 1)
                     CheckStageLock.Instance.Buddy3SelectBtns[i].GetComponent<Button>().colors = oriColor1;
             }
@@ -229,7 +229,7 @@ public class CharaSelectionController : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         // Show filter panels only for buddy selections
-        if (PlayerState.Instance.currentCharaScreenSelection <= 12) {
+        if (PlayerState.Instance.currentCharaScreenSelection <= StageLock.CharaNumber) {
             FilterPanel.SetActive(false);
             FilterPanel2.SetActive(false);
         } else {

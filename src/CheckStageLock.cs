@@ -166,7 +166,7 @@ public class CheckStageLock : MonoBehaviour {
 				newBuddy.transform.GetChild(1).GetComponent<Text>().text = StageLock.Instance.BuddyNames[i - 1];
 				// Companion icons follow the first 12 character slots in AllyIcons. Companion 1
 				// uses index 12.
-				newBuddy.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[12 + i - 1];
+				newBuddy.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[StageLock.CharaNumber + i - 1];
 				CharaScrollBtns[StageLock.CharaNumber + i - 1] = newBuddy;
 
 				if(PlayerPrefs.GetInt("Buddy" + i.ToString()) == 1) {
@@ -176,14 +176,14 @@ public class CheckStageLock : MonoBehaviour {
 					buddy1Select.GetComponent<Button>().interactable = true;
 					buddy1Select.SetActive(true);
 					buddy1Select.transform.GetChild(1).GetComponent<Text>().text = StageLock.Instance.BuddyNames[i - 1];
-					buddy1Select.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[12 + i - 1];
+					buddy1Select.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[StageLock.CharaNumber + i - 1];
 					Buddy2SelectBtns[i - 1] = buddy1Select;
 
 					GameObject buddy2Select = Buddy2SelectScroll.transform.Find("Buddy" + i.ToString()).gameObject;
 					buddy2Select.GetComponent<Button>().interactable = true;
 					buddy2Select.SetActive(true);
 					buddy2Select.transform.GetChild(1).GetComponent<Text>().text = StageLock.Instance.BuddyNames[i - 1];
-					buddy2Select.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[12 + i - 1];
+					buddy2Select.transform.GetChild(0).GetComponent<Image>().sprite = StageLock.Instance.AllyIcons[StageLock.CharaNumber + i - 1];
 					Buddy3SelectBtns[i - 1] = buddy2Select;
 
 					BuddyUnlocked[i - 1] = true;

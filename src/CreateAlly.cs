@@ -117,9 +117,9 @@ public class CreateAlly : MonoBehaviour
                 // indices. For example, stored 15 shows as slider value 3.
                 case 0: SceneControl.Instance.SliderAllySelect.gameObject.GetComponent<Slider>().value = AllySelection1;
                     break;
-                case 1: SceneControl.Instance.SliderAllySelect.gameObject.GetComponent<Slider>().value = AllySelection2 - 12;
+                case 1: SceneControl.Instance.SliderAllySelect.gameObject.GetComponent<Slider>().value = AllySelection2 - StageLock.CharaNumber;
                     break;
-                case 2: SceneControl.Instance.SliderAllySelect.gameObject.GetComponent<Slider>().value = AllySelection3 - 12;
+                case 2: SceneControl.Instance.SliderAllySelect.gameObject.GetComponent<Slider>().value = AllySelection3 - StageLock.CharaNumber;
                     break;
             }
         }
@@ -178,10 +178,10 @@ public class CreateAlly : MonoBehaviour
                 case 1:
                 // Helper prefabs follow the 12 lead entries in Ally, so slider value 2 maps to
                 // prefab 14, and the unlock table uses the unshifted value.
-                AllySelection2 = allyselectionNumber_Int + 12;
-                if (CheckStageLock.Instance.BuddyUnlocked[AllySelection2 - 12] == true)
+                AllySelection2 = allyselectionNumber_Int + StageLock.CharaNumber;
+                if (CheckStageLock.Instance.BuddyUnlocked[AllySelection2 - StageLock.CharaNumber] == true)
                 {
-                    PlayerState.Instance.AllySelection2 = allyselectionNumber_Int + 12;
+                    PlayerState.Instance.AllySelection2 = allyselectionNumber_Int + StageLock.CharaNumber;
                     PlayerState.Instance.BuddyUpdateElements();
                     CurrentSelection = AllySelection2;
                     AllyButtonStat.Instance.ChangeAllyIcon2();
@@ -193,10 +193,10 @@ public class CreateAlly : MonoBehaviour
                 break;
 
                 case 2:
-                AllySelection3 = allyselectionNumber_Int + 12;
-                if (CheckStageLock.Instance.BuddyUnlocked[AllySelection3 - 12] == true)
+                AllySelection3 = allyselectionNumber_Int + StageLock.CharaNumber;
+                if (CheckStageLock.Instance.BuddyUnlocked[AllySelection3 - StageLock.CharaNumber] == true)
                 {
-                    PlayerState.Instance.AllySelection3 = allyselectionNumber_Int + 12;
+                    PlayerState.Instance.AllySelection3 = allyselectionNumber_Int + StageLock.CharaNumber;
                     PlayerState.Instance.BuddyUpdateElements();
                     CurrentSelection = AllySelection3;
                     AllyButtonStat.Instance.ChangeAllyIcon3();

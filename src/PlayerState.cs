@@ -137,7 +137,7 @@ public class PlayerState : MonoBehaviour {
 	/// Re-derives characters 1..12 from their Exp and ranks.
 	/// </summary>
 	public void AllyStatsUpdate () {
-		for (int n = 1; n <= 12; n++)
+		for (int n = 1; n <= StageLock.CharaNumber; n++)
 			Call (Unit (n), "StatsUpdate");
 		ShowUnit ();
 	}
@@ -176,7 +176,7 @@ public class PlayerState : MonoBehaviour {
 	/// rest is derived again from them.
 	/// </summary>
 	public void SaveCharStat () {
-		if (currentCharaScreenSelection <= 12) {
+		if (currentCharaScreenSelection <= StageLock.CharaNumber) {
 			Component unit = Unit (currentCharaScreenSelection);
 			Set (unit, "SNh", SNh);
 			Set (unit, "SNatk", SNatk);
@@ -192,7 +192,7 @@ public class PlayerState : MonoBehaviour {
 	/// The rewarded reset: every character gets all its stat points back.
 	/// </summary>
 	public void ResetStat () {
-		for (int n = 1; n <= 12; n++)
+		for (int n = 1; n <= StageLock.CharaNumber; n++)
 			foreach (string field in new string[] { "SNh", "SNatk", "SNspd", "SNdex", "SNdef", "UsedPts" })
 				Set (Unit (n), field, 0);
 		AllyStatsUpdate ();
@@ -280,7 +280,7 @@ public class PlayerState : MonoBehaviour {
 		FactorSpd = Get (unit, "FactorSpd");
 		FactorDex = Get (unit, "FactorDex");
 		FactorDef = Get (unit, "FactorDef");
-		if (n <= 12) {
+		if (n <= StageLock.CharaNumber) {
 			Exp = Get (unit, "Exp");
 			SNh = (int)Get (unit, "SNh");
 			SNatk = (int)Get (unit, "SNatk");

@@ -68,7 +68,7 @@ public class Upgrades : MonoBehaviour {
 
 	void Update () {
 		unlockbuddystagebtn = false;
-		for (int i = 1; i <= 12; i++) {
+		for (int i = 1; i <= StageLock.BuddyNumber; i++) {
 			if (PlayerPrefs.GetInt ("Buddy" + i) == 1) {
 				unlockbuddystagebtn = true;
 				// Once a buddy is owned, a party slot that holds one not owned takes it.
