@@ -20,8 +20,7 @@ public static class Battle
 
         // Touches reach the tiles and the cube's layer, through the units that stand on them.
         Ui.Obj("TouchInput", null, typeof(TouchInput)).GetComponent<TouchInput>().touchInputMask = 1 << Prefabs.TileLayer | 1 << CubeLayer;
-        GameObject scene = Ui.Obj("SceneManager", null);
-        SceneControl control = scene.AddComponent<SceneControl>();
+        SceneControl control = Ui.Obj("SceneManager", null).AddComponent<SceneControl>();
 
         GameObject master = Object.Instantiate(Prefabs.GameMaster);
         master.name = "GameMaster";

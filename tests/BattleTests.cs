@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle's jobs, reached from the menu and played with the example's commands.</summary>
+/// <summary>The battle, reached from the menu and played with the example's commands.</summary>
 public class BattleTests
 {
     /// <summary>Play, the stage's button, Start: the way a player enters a battle.</summary>

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu's jobs, played through scene 0 as the example builds it.</summary>
+/// <summary>The menu, played through scene 0 as the example builds it.</summary>
 public class MenuTests
 {
     static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }

@@ -12,8 +12,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static GameObject Clone(GameObject source, Dictionary<Object, Object> map, Transform parent,
-            bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static GameObject Clone(GameObject source, Dictionary<Object, Object> map, Transform parent, Vector3? position, Quaternion? rotation)
         {
             GameObject root = Tree(source, map);
             foreach (var pair in map)

@@ -44,26 +44,26 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Clone(original, null, false, null, null);
+            return Clone(original, null, null, null);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Clone(original, null, true, position, rotation);
+            return Clone(original, null, position, rotation);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return Clone(original, parent, true, position, rotation);
+            return Clone(original, parent, position, rotation);
         }
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return Clone(original, parent, false, null, null);
+            return Clone(original, parent, null, null);
         }
 
-        static T Clone<T>(T original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation) where T : Object
+        static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject root = Cloner.Clone(source, map, parent, worldStays, position, rotation);
+            GameObject root = Cloner.Clone(source, map, parent, position, rotation);
             return original is GameObject ? (T)(Object)root : (T)map[original];
         }
     }
